@@ -300,7 +300,7 @@ public class MapPowerUpDoodad : MonoBehaviour
         {
             List<string> animationList = new List<string>();
 
-            foreach (Spine.Animation animation in character.skeleton.Data.Animations)
+            foreach (var animation in character.skeleton.Data.Animations)
             {
                 // The idle animation is left out so a tap always plays something else; with only
                 // idle present, nothing is set and only idle is queued.

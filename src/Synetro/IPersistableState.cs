@@ -20,4 +20,11 @@ namespace Synetro
         /// </summary>
         void MergeFromOther(T newest, T last);
     }
+
+    /// <summary>
+    /// Marks a state kept in the persisted user settings.
+    /// </summary>
+    public interface IPersistableState
+    {
+    }
 }

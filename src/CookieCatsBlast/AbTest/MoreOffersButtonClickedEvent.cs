@@ -1,4 +1,4 @@
-using LorbeTo;
+using SynetroAnalytics;
 using VelviNia.AbTesting.Analytics.AnalyticsEvents;
 using VelviNia.AbTesting.Models;
 

@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using VelviNia.AbTesting.Models;
-using VelviNia.SynetroCloud;
+using VelviNia.CallaTec;
 using VelviNia.AbTesting.Persistence;
 
 namespace VelviNia.AbTesting.Cloud

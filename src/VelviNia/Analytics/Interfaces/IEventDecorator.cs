@@ -7,4 +7,11 @@ namespace VelviNia.Analytics.Interfaces
         /// </summary>
         void Decorate(T eventObject);
     }
+
+    /// <summary>
+    /// Any event decorator, whatever event type it decorates.
+    /// </summary>
+    public interface IEventDecorator
+    {
+    }
 }

@@ -1,0 +1,20 @@
+using ECS;
+
+public class Colorable : Component<Colorable>
+{
+	public enum ColorType
+	{
+		Red,
+		Green,
+		Blue,
+		Yellow,
+		Purple
+	}
+
+	public ColorType Color { get; set; }
+
+	protected override void Clone(Colorable source)
+	{
+		Color = source.Color;
+	}
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// The overlay showing the player's coins.
+/// </summary>
+public class CurrencyOverlay : UIView
+{
+	public CoinButton coinButton;
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The classic shop: the coin packs.
+/// </summary>
+public class ShopView : ShopViewBase
+{
+}

@@ -1,0 +1,9 @@
+namespace VelviNia.SynetroCloud
+{
+    /// <summary>
+    /// The answer of a cloud call.
+    /// </summary>
+    public interface ICloudResponse
+    {
+    }
+}

@@ -1,0 +1,26 @@
+// Stand-in of the Unity engine: the attributes the scripts carry, and SendMessageOptions.
+using System;
+
+namespace UnityEngine {
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class SerializeField : Attribute {
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class ExecuteInEditMode : Attribute {
+    }
+
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public sealed class RequireComponent : Attribute {
+        public Type m_Type0;
+
+        public RequireComponent(Type requiredComponent) {
+            m_Type0 = requiredComponent;
+        }
+    }
+
+    public enum SendMessageOptions {
+        RequireReceiver = 0,
+        DontRequireReceiver = 1
+    }
+}

@@ -1,0 +1,46 @@
+// Stand-in of the Unity engine: Camera, mapping screen pixels to the world orthographically (nothing renders).
+using System.Collections.Generic;
+
+namespace UnityEngine {
+    public sealed class Camera : Behaviour {
+        /// <summary>The stand-in projects orthographically whatever this says.</summary>
+        public bool orthographic { get; set; } = true;
+
+        public float orthographicSize { get; set; } = 5f;
+
+        public float depth { get; set; }
+
+        public float aspect {
+            get { return (float)Screen.width / Screen.height; }
+        }
+
+        /// <summary>The enabled cameras of active objects, by depth.</summary>
+        public static Camera[] allCameras {
+            get {
+                List<Camera> cameras = new List<Camera>();
+                foreach (GameObject o in EngineLoop.objects) {
+                    if (!o.destroyed && o.live) {
+                        foreach (Component c in o.components) {
+                            Camera camera = c as Camera;
+                            if (camera != null && camera.enabled) {
+                                cameras.Add(camera);
+                            }
+                        }
+                    }
+                }
+                Camera[] sorted = cameras.ToArray();
+                System.Array.Sort(sorted, (a, b) => a.depth.CompareTo(b.depth));
+                return sorted;
+            }
+        }
+
+        /// <summary>Screen pixels (z: distance in front of the camera) to a world point.</summary>
+        public Vector3 ScreenToWorldPoint(Vector3 position) {
+            Vector3 local = new Vector3(
+                (position.x / Screen.width * 2f - 1f) * orthographicSize * aspect,
+                (position.y / Screen.height * 2f - 1f) * orthographicSize,
+                position.z);
+            return transform.position + transform.rotation * local;
+        }
+    }
+}

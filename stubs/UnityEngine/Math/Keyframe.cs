@@ -1,0 +1,24 @@
+// Stand-in of the Unity engine's Keyframe.
+namespace UnityEngine
+{
+    /// <summary>One key of an AnimationCurve: a value at a time, with its incoming and outgoing slopes.</summary>
+    public struct Keyframe
+    {
+        public Keyframe(float time, float value) : this(time, value, 0f, 0f)
+        {
+        }
+
+        public Keyframe(float time, float value, float inTangent, float outTangent)
+        {
+            this.time = time;
+            this.value = value;
+            this.inTangent = inTangent;
+            this.outTangent = outTangent;
+        }
+
+        public float time { get; set; }
+        public float value { get; set; }
+        public float inTangent { get; set; }
+        public float outTangent { get; set; }
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in of the Unity engine: Screen, sized by the host (EngineLoop.SetScreenSize; 1080 x 1920 by default).
+namespace UnityEngine {
+    public static class Screen {
+        public static int width { get; private set; } = 1080;
+
+        public static int height { get; private set; } = 1920;
+
+        internal static void Set(int w, int h) {
+            width = w;
+            height = h;
+        }
+
+        internal static void Reset() {
+            Set(1080, 1920);
+        }
+    }
+}

@@ -1,0 +1,135 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using CookieCatsBlast.AbTest;
+using UnityEngine;
+using VelviNia.AbTesting.Handling;
+using VelviNia.AbTesting.Models;
+using VelviNia.AbTesting.Persistence;
+using VelviNia.AbTesting.Utilities;
+using Xunit;
+
+/// <summary>
+/// The rules the A/B jobs rest on: change detection, the state handler, serialisation, type ids.
+/// </summary>
+public class AbTestRuleTests
+{
+    private static AbTest Client(string id)
+    {
+        AbTest test = new AbTest();
+        test.Id = id;
+        return test;
+    }
+
+    private static AbServerTest Server(string id, string endPoint)
+    {
+        AbServerTest test = new AbServerTest();
+        test.AbTestId = id;
+        test.EndPointUrl = endPoint;
+        return test;
+    }
+
+    private static List<string> Ids(List<AbTest> tests)
+    {
+        return tests.ConvertAll(t => t.Id);
+    }
+
+    private static List<string> Ids(List<AbServerTest> tests)
+    {
+        return tests.ConvertAll(t => t.AbTestId + "@" + t.EndPointUrl);
+    }
+
+    [Fact]
+    public void ChangeUtility_NewAndEndedClientTests()
+    {
+        ChangeUtility change = new ChangeUtility();
+        List<AbTest> stored = new List<AbTest> { Client("a"), Client("b") };
+        List<AbTest> cloud = new List<AbTest> { Client("c"), Client("b"), Client("d") };
+
+        Assert.Equal(new List<string> { "c", "d" }, Ids(change.GetNewTests(stored, cloud)));
+        Assert.Equal(new List<string> { "a" }, Ids(change.GetEndedTests(stored, cloud)));
+    }
+
+    [Fact]
+    public void ChangeUtility_NewAndEndedServerTests()
+    {
+        ChangeUtility change = new ChangeUtility();
+        List<AbServerTest> stored = new List<AbServerTest> { Server("a", "/x"), Server("b", "/x"), Server("c", "/y") };
+        List<AbServerTest> cloud = new List<AbServerTest> { Server("a", "/x"), Server("n", "/x"), Server("n", "/x"), Server("a", "/z") };
+
+        Assert.Equal(new List<string> { "n@/x", "a@/z" }, Ids(change.GetNewServerTests(stored, cloud)));
+        Assert.Equal(new List<string> { "b@/x" }, Ids(change.GetEndedServerTests(stored, cloud, "/x")));
+        Assert.Empty(change.GetEndedServerTests(stored, null, "/x"));
+    }
+
+    [Fact]
+    public void JsonSerializer_AbTestWithGroupAndMetaData()
+    {
+        ArrayList json = "[{\"_id\":\"t1\",\"publishId\":\"p\",\"definitionVersion\":3,\"definitionHash\":\"h\",\"group\":{\"_id\":\"g\",\"control\":true,\"config\":{\"StoreBundlesEnabled\":true}}}]".arrayListFromJson();
+
+        AbTest test = JsonSerializer.ArrayListToGenericList<AbTest>(json)[0];
+        AbTest copy = JsonSerializer.HashtableToObject<AbTest>(JsonSerializer.ObjectToHashtable(test).toJson().hashtableFromJson());
+
+        foreach (AbTest t in new[] { test, copy })
+        {
+            Assert.Equal("t1 p 3 h g True", t.Id + " " + t.PublishId + " " + t.DefinitionVersion + " " + t.DefinitionHash + " " + t.Group.Id + " " + t.Group.IsControlGroup);
+            Assert.True(JsonSerializer.HashtableToObject<StoreBundlesMetaData>(t.Group.MetaData).StoreBundlesEnabled);
+        }
+    }
+
+    private class VersionedDefinition : AbTestDefinition<StoreBundlesMetaData>
+    {
+        private readonly int version;
+
+        public VersionedDefinition(int version) : base(new MetaDataDefinitionGenerator())
+        {
+            this.version = version;
+        }
+
+        public override int GetVersion() { return version; }
+
+        public override string GetDisplayName() { return "Store Bundles"; }
+
+        public override string GetConversionDescription() { return ""; }
+    }
+
+    [Fact]
+    public void TypeId_SameForSameDefinition_ChangesWithVersion()
+    {
+        string id = new StoreBundlesDefinition(new MetaDataDefinitionGenerator()).GetTypeId();
+
+        Assert.Equal(id, new StoreBundlesDefinition(new MetaDataDefinitionGenerator()).GetTypeId());
+        Assert.Equal(id, new VersionedDefinition(1).GetTypeId());
+        Assert.NotEqual(id, new VersionedDefinition(2).GetTypeId());
+    }
+}
+
+[Collection("Engine")]
+public class AbTestStateHandlerTests
+{
+    [Fact]
+    public void StateHandler_CopiesAndRemovalByIdAcrossSaveAndLoad()
+    {
+        EngineLoop.Reset();
+        string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "abstate-" + Guid.NewGuid().ToString("N"))).FullName;
+        EngineLoop.SettingsFolder = folder;
+        PersistableStateHandler handler = new PersistableStateHandler();
+        handler.AddActivatedAbTest(new AbTest { Id = "a" });
+        handler.AddActivatedAbTest(new AbTest { Id = "b" });
+        handler.AddReceivedAbTest(new AbTest { Id = "c" });
+        handler.AddReceivedAbServerTest(new AbServerTest { AbTestId = "s", EndPointUrl = "/x" });
+        handler.AddReceivedAbServerTest(new AbServerTest { AbTestId = "s", EndPointUrl = "/y" });
+
+        handler.GetActiveTests().Clear();
+        handler.RemoveActiveAbTest(new AbTest { Id = "a" });
+        handler.RemoveReceivedAbServerTest(new AbServerTest { AbTestId = "s", EndPointUrl = "/x" });
+        EngineLoop.Reset();
+        EngineLoop.SettingsFolder = folder;
+        PersistableStateHandler loaded = new PersistableStateHandler();
+
+        Assert.Equal(new List<string> { "b" }, loaded.GetActiveTests().ConvertAll(t => t.Id));
+        Assert.Equal(new List<string> { "c" }, loaded.GetReceivedTests().ConvertAll(t => t.Id));
+        Assert.Equal(new List<string> { "/y" }, loaded.GetReceivedAbServerTests().ConvertAll(t => t.EndPointUrl));
+    }
+}
