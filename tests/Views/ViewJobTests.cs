@@ -1,0 +1,202 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using CookieCatsBlast.AbTest;
+using Fibers;
+using UnityEngine;
+using VelviNia.AbTesting.Utilities;
+using VelviNia.Foundation;
+using Xunit;
+
+/// <summary>
+/// Jobs S1-S8 and C1: the screens shown through UIViewManager after the game's start, clicked as a
+/// user does.
+/// </summary>
+[Collection("Engine")]
+public class ViewJobTests
+{
+    public ViewJobTests()
+    {
+        ViewTestHost.Boot();
+    }
+
+    private static T Show<T>(out UIViewManager.UIViewStateGeneric<T> state, params object[] parameters) where T : UIView
+    {
+        state = UIViewManager.Instance.ShowView<T>(parameters);
+        ViewTestHost.Frames(1);
+        return state.View;
+    }
+
+    [Fact]
+    public void S1_DailyQuestPopupsShowTheirTextsAndCloseOnTheirButtons()
+    {
+        UIViewManager.UIViewStateGeneric<DailyQuestInfoDaysView> info;
+        Show(out info, 3);
+        Assert.Equal("You missed 3 daily quests!", EngineLoop.Find("DailyQuestInfoDaysView/Message").GetComponent<UILabel>().text);
+        ViewTestHost.Click("DailyQuestInfoDaysView/DismissButton");
+        Assert.True(info.IsClosed && info.ClosingResult == 0);
+
+        UIViewManager.UIViewStateGeneric<DailyQuestLockedView> locked;
+        Show(out locked);
+        Assert.Equal("Daily Quests are locked until level 8", EngineLoop.Find("DailyQuestLockedView/Description").GetComponent<UILabel>().text);
+        ViewTestHost.Click("DailyQuestLockedView/DismissButton");
+        Assert.True(locked.IsClosed && locked.ClosingResult == 0);
+
+        UIViewManager.UIViewStateGeneric<DailyQuestWelcomeView> welcome;
+        Show(out welcome);
+        ViewTestHost.Click("DailyQuestWelcomeView/DismissButton");
+        UIViewManager.UIViewStateGeneric<DailyQuestCompletedView> completed;
+        Show(out completed);
+        ViewTestHost.Click("DailyQuestCompletedView/CloseButton");
+        Assert.True(welcome.ClosingResult == 0 && completed.ClosingResult == 0);
+    }
+
+    [Fact]
+    public void S2_LevelRushEndedClosesOnDismiss()
+    {
+        UIViewManager.UIViewStateGeneric<LevelRushEndedView> state;
+        Show(out state);
+        ViewTestHost.Click("LevelRushEndedView/DismissButton");
+        Assert.True(state.IsClosed && state.ClosingResult == 0);
+    }
+
+    [Fact]
+    public void S3_TheLivesOverlaysLifeButtonClosesGetMoreLife()
+    {
+        UIViewManager.UIViewStateGeneric<GetMoreLifeView> state;
+        Show(out state);
+        ViewTestHost.Click("LivesOverlay/LifeButton");
+        Assert.True(state.IsClosed && state.ClosingResult == 0);
+        ViewTestHost.Frames(1);
+        Assert.Null(EngineLoop.Find("LivesOverlay"));
+    }
+
+    [Fact]
+    public void S4_FeedbackKeyboardDoneSendsTheTextThenClosesEnteredAndCancelClosesCancelled()
+    {
+        UIViewManager.UIViewStateGeneric<FeedbackKeyboardView> state;
+        Show(out state);
+        string entered = null;
+        state.View.MessageEntered += text => entered = text;
+        Assert.Equal("", TouchScreenKeyboard.Current.text);
+        TouchScreenKeyboard.Current.text = "Nice game";
+        TouchScreenKeyboard.Current.Close(true);
+        ViewTestHost.Frames(1);
+        Assert.Equal("Nice game", entered);
+        Assert.True(state.ClosingResult == ReviewManagerBase.FeedbackKeyboardResult.ENTERED);
+
+        Show(out state);
+        TouchScreenKeyboard.Current.Close(false);
+        ViewTestHost.Frames(1);
+        Assert.True(state.ClosingResult == ReviewManagerBase.FeedbackKeyboardResult.CANCELLED);
+    }
+
+    [Fact]
+    public void S5_GiftShowsTheRewardsAndOneClaimAnimatesThenClosesWithOne()
+    {
+        ItemAmount reward = new ItemAmount();
+        reward.ItemId = 2;
+        reward.Amount = 5;
+        UIViewManager.UIViewStateGeneric<XperiaGiftView> state;
+        Show(out state, new List<ItemAmount> { reward, reward });
+        RewardItem[] items = state.View.GetComponentsInChildren<RewardItem>();
+        Assert.Equal(2, items.Length);
+        Assert.Equal("x5", items[0].amount.text);
+
+        ViewTestHost.Click("XperiaGiftView/ClaimButton");
+        Assert.False(EngineLoop.Find("XperiaGiftView/ClaimButton").activeSelf);
+        ViewTestHost.Frames(2);
+        Assert.False(UICamera.InputEnabled);
+        Assert.False(state.IsClosed);
+        ViewTestHost.Frames(8);
+        Assert.True(state.ClosingResult == 1);
+        Assert.True(UICamera.InputEnabled);
+        Assert.Equal(Vector3.zero, items[1].transform.localScale);
+    }
+
+    [Fact]
+    public void S6_LoadingScreenShowsTheNextImageByOrientationAndTimesByLevel()
+    {
+        UIViewManager.UIViewStateGeneric<LoadingScreenView> state;
+        Show(out state);
+        GameObject portrait = EngineLoop.Find("LoadingScreenView/PortraitQuad");
+        GameObject landscape = EngineLoop.Find("LoadingScreenView/LandscapeQuad");
+        Assert.True(portrait.activeSelf && !landscape.activeSelf);
+        Assert.NotNull(portrait.GetComponent<UITextureQuad>().Texture);
+        Assert.Same(portrait.GetComponent<UITextureQuad>().Texture, landscape.GetComponent<UITextureQuad>().Texture);
+
+        EngineLoop.SetScreenSize(1920, 1080);
+        ViewTestHost.Frames(1);
+        Assert.True(!portrait.activeSelf && landscape.activeSelf);
+        Assert.True(EngineLoop.Find("LoadingScreenView/LandscapeLabel").activeSelf);
+        Assert.Equal(4, state.View.GetDisplaySecondsForLevelProgress(15));
+    }
+
+    [Fact]
+    public void S7_HotStreakProgressShowsTheBoostersStreakAndPlaysTheTierAndTimer()
+    {
+        PlayerPrefs.SetInt("HotStreakProgress", 3);
+        UIViewManager.UIViewStateGeneric<CCBHotStreakProgressView> state;
+        Show(out state);
+        Assert.Equal("Complete levels without losing any lives and earn an extra boost!", EngineLoop.Find("CCBHotStreakProgressView/Description").GetComponent<UILabel>().text);
+        Assert.Equal("Jug_Filling_3", EngineLoop.Find("CCBHotStreakProgressView/NormalPresent/Jug").GetComponent<SkeletonAnimation>().AnimationName);
+        Assert.True(EngineLoop.Find("CCBHotStreakProgressView/NormalPresent/Smoke").activeSelf);
+        Assert.False(EngineLoop.Find("CCBHotStreakProgressView/MovesPresent").activeSelf);
+        ViewTestHost.Frames(1);
+        Assert.StartsWith("Expires in ", EngineLoop.Find("CCBHotStreakProgressView/Timer").GetComponent<UILabel>().text);
+        Transform tier = EngineLoop.Find("CCBHotStreakProgressView/NormalPresent/Tier1").transform;
+        Assert.True(tier.GetChild(0).localScale.x < 1f);
+        ViewTestHost.Frames(12);
+        Assert.Equal(Vector3.one, tier.GetChild(1).localScale);
+    }
+
+    [Fact]
+    public void S8_ShopShowsBundlesBuysUnpaidOpensVipAndLogsMoreOffers()
+    {
+        string folder = Path.Combine(Path.GetTempPath(), "views-" + System.Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(folder);
+        string hash = new StoreBundlesDefinition(new MetaDataDefinitionGenerator()).GetTypeId();
+        File.WriteAllText(Path.Combine(folder, "cloud.json"), "{ \"tests\": [ { \"_id\": \"b\", \"publishId\": \"p\", \"definitionVersion\": 1, \"definitionHash\": \"" + hash
+            + "\", \"group\": { \"_id\": \"on\", \"control\": false, \"config\": { \"StoreBundlesEnabled\": true } } } ] }");
+        ViewTestHost.Boot(Path.Combine(folder, "cloud.json"));
+        PlayerPrefs.SetInt("Coins", 50);
+        Fiber shop = ViewTestHost.Run(new ShopViewController(500).Run());
+        ViewTestHost.Frames(2);
+        Assert.True(EngineLoop.Find("ShopBundlesView/Bundles").activeSelf);
+        UILabel coins = EngineLoop.Find("CurrencyOverlay/CoinButton/Coins").GetComponent<UILabel>();
+        Assert.Equal("50", coins.text);
+
+        ViewTestHost.Click("ShopBundlesView/SmallCoins");
+        PlayerPrefs.SetInt("Coins", 60);
+        ViewTestHost.Frames(1);
+        Assert.Equal("50", coins.text);
+        ViewTestHost.Frames(2);
+        Assert.Equal("60", coins.text);
+        Assert.False(shop.IsTerminated);
+
+        ViewTestHost.Click("ShopBundlesView/MoreOffersButton");
+        Assert.Equal("moreOffersButtonClicked", ManagerRepository.Get<AnalyticsCollector>().Events.FindLast(e => true).Name);
+        ViewTestHost.Click("ShopBundlesView/VipButton");
+        Assert.NotNull(EngineLoop.Find("VipProgramNotSubscriberView"));
+    }
+
+    [Fact]
+    public void C1_DoodadShowsItsBubbleOnAClickWhileLockedThenUnlocksAndAnimates()
+    {
+        GameObject doodad = Object.Instantiate(Resources.Load<GameObject>("Map/MapPowerUpDoodad"));
+        doodad.GetComponent<UIButton>().Click();
+        ViewTestHost.Frames(1);
+        Transform bubble = doodad.transform.Find("SpeechBubble");
+        Assert.True(bubble.gameObject.activeSelf);
+        Assert.Equal(160f, bubble.position.x);
+        Assert.Equal("9", bubble.Find("Level").GetComponent<UILabel>().text);
+        Assert.False(doodad.transform.Find("QuestionMark").gameObject.activeSelf);
+
+        SkeletonAnimation character = doodad.transform.Find("Pivot/Character").GetComponent<SkeletonAnimation>();
+        character.AnimationState.SetAnimation(0, "idle", true);
+        doodad.GetComponent<UIButton>().Click();
+        Assert.NotEqual("idle", character.AnimationName);
+        ViewTestHost.Frames(40);
+        Assert.False(bubble.gameObject.activeSelf);
+    }
+}
