@@ -143,14 +143,14 @@ public static partial class Host
         Console.WriteLine("loading screen: " + view.GetDisplaySecondsForLevelProgress(int.Parse(args[0])) + " s at level " + args[0]);
     }
 
-    [Command("views", "prints the open views (top last) with their objects, labels and buttons, and the close results")]
+    [Command("views", "prints the open views (top last) and overlays with what their objects show (labels, buttons...), and the close results")]
     private static void Views(string[] args)
     {
         ReportClosed();
         foreach (UIViewManager.UIViewState state in UIViewManager.Instance.Views)
         {
             Console.WriteLine("view " + state.View.name + (state == UIViewManager.Instance.Views.Last() ? " (focus)" : ""));
-            PrintTree(state.View.transform, "  ");
+            PrintShown(state.View.transform, state.View.name);
         }
         foreach (Type type in typeof(UIView).Assembly.GetTypes().Where(t => typeof(UIView).IsAssignableFrom(t)))
         {
@@ -158,7 +158,7 @@ public static partial class Host
             if (overlay != null && overlay.GetComponent<UIView>() != null && !UIViewManager.Instance.Views.Any(s => s.View.gameObject == overlay))
             {
                 Console.WriteLine("overlay " + overlay.name);
-                PrintTree(overlay.transform, "  ");
+                PrintShown(overlay.transform, overlay.name);
             }
         }
     }
@@ -186,6 +186,36 @@ public static partial class Host
 
     private static void PrintTree(Transform t, string indent)
     {
+        string parts = Describe(t, true);
+        Console.WriteLine(indent + t.name + (t.gameObject.activeSelf ? "" : " (inactive)") + (parts.Length > 0 ? ": " + parts : ""));
+        for (int i = 0; i < t.childCount; i++)
+        {
+            PrintTree(t.GetChild(i), indent + "  ");
+        }
+    }
+
+    /// <summary>
+    /// Prints, by path, the objects with a label, a button or a texture.
+    /// </summary>
+    private static void PrintShown(Transform t, string path)
+    {
+        string parts = Describe(t, false);
+        if (parts.Length > 0)
+        {
+            Console.WriteLine("  " + path + (t.gameObject.activeSelf ? "" : " (inactive)") + ": " + parts);
+        }
+        for (int i = 0; i < t.childCount; i++)
+        {
+            PrintShown(t.GetChild(i), path + "/" + t.GetChild(i).name);
+        }
+    }
+
+    /// <summary>
+    /// What the object shows: its label, button and texture, and with all its sprite, animation
+    /// and scale.
+    /// </summary>
+    private static string Describe(Transform t, bool all)
+    {
         List<string> parts = new List<string>();
         foreach (Component c in t.GetComponents<Component>())
         {
@@ -193,7 +223,7 @@ public static partial class Host
             {
                 parts.Add("label \"" + ((UILabel)c).text + "\"");
             }
-            else if (c is UISprite && ((UISprite)c).SpriteName != null)
+            else if (all && c is UISprite && ((UISprite)c).SpriteName != null)
             {
                 parts.Add("sprite " + ((UISprite)c).SpriteName);
             }
@@ -205,19 +235,15 @@ public static partial class Host
             {
                 parts.Add("texture " + ((UITextureQuad)c).Texture.width + "x" + ((UITextureQuad)c).Texture.height);
             }
-            else if (c is SkeletonAnimation && ((SkeletonAnimation)c).AnimationName != null)
+            else if (all && c is SkeletonAnimation && ((SkeletonAnimation)c).AnimationName != null)
             {
                 parts.Add("animation " + ((SkeletonAnimation)c).AnimationName);
             }
         }
-        if (t.localScale != Vector3.one)
+        if (all && t.localScale != Vector3.one)
         {
             parts.Add("scale " + t.localScale.x.ToString("0.##"));
         }
-        Console.WriteLine(indent + t.name + (t.gameObject.activeSelf ? "" : " (inactive)") + (parts.Count > 0 ? ": " + string.Join(", ", parts) : ""));
-        for (int i = 0; i < t.childCount; i++)
-        {
-            PrintTree(t.GetChild(i), indent + "  ");
-        }
+        return string.Join(", ", parts);
     }
 }

@@ -24,6 +24,7 @@ public class Boot : MonoBehaviour
         ManagerRepository.Register(new Synetro.ConfigurationManager());
         ManagerRepository.Register(new InAppPurchaseManager());
         ManagerRepository.Register(new VelviNia.PuzzleGame.HotStreak.HotStreakManager());
+        ManagerRepository.Register(new VelviNia.PuzzleGame.PiggyBank.PiggyBankSystem());
 
         var registry = new AbTestListenerRegistry();
         var state = new PersistableStateHandler();
@@ -39,6 +40,22 @@ public class Boot : MonoBehaviour
         new ActiveAnyAbTestRequestMetaDataProvider(cloud, state);
         new ModelRefresher(model, lifeCycle);
 
+        lifeCycle.ApplicationWillEnterForeground += ActivityManager.Resume;
+        lifeCycle.BootCompleted += () => PlayLevel(Resources.Load<VelviNia.PuzzleGame.MainLevels.MainLevelDatabase>("Levels/MainLevelDatabase").GetLevel(0));
+
         lifeCycle.RaiseBootCompleted();
+    }
+
+    /// <summary>
+    /// Opens the game view on the level with a new session, as a normal play (results shown,
+    /// aftermath on), and closes it with the session's state when the play ends.
+    /// </summary>
+    public static GameView PlayLevel(LevelProxy level)
+    {
+        var session = new LevelSession(level);
+        var parameters = new GameView.GameViewParameters { Session = session, ShowLevelResult = true };
+        GameView view = UIViewManager.Instance.ShowView<GameView>(parameters).View;
+        view.PlayEnded += () => view.Close(session.State);
+        return view;
     }
 }

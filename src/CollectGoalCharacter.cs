@@ -294,7 +294,7 @@ public class CollectGoalCharacter : MonoBehaviour
         }
     }
 
-    public void PlayClampedAnim(string anim, float delay)
+    public void PlayClampedAnim(string anim, float delay = 0f)
     {
         if(spine == null)
         {

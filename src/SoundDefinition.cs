@@ -1,7 +1,7 @@
 using System;
 
 /// <summary>
-/// A sound the UI plays, by its clip's name. This build has no audio device: playing is silent.
+/// A sound the UI plays, named by its clip and played through the audio device.
 /// </summary>
 [Serializable]
 public class SoundDefinition
@@ -10,5 +10,6 @@ public class SoundDefinition
 
 	public void Play()
 	{
+		AudioDevice.PlaySound(clip, 0f);
 	}
 }

@@ -37,6 +37,13 @@ namespace UnityEngine {
                     return texture;
                 });
             }
+            if (systemTypeInstance == typeof(Material)) {
+                return Cached(path + "|material", delegate {
+                    Material material = new Material((Shader)null);
+                    material.name = Path.GetFileName(path);
+                    return material;
+                });
+            }
             string json = FindFile(path, ".json");
             if (json == null) {
                 return systemTypeInstance == typeof(Object) ? LoadText(path) : null;

@@ -1,0 +1,56 @@
+using System;
+using System.Collections;
+using Fibers;
+using UnityEngine;
+
+/// <summary>
+/// The results step after a win: the panel with the score, shown until the player goes on with
+/// its continue button.
+/// </summary>
+public class GameViewResult : MonoBehaviour
+{
+    [SerializeField]
+    private GameObject panel;
+
+    [SerializeField]
+    private UILabel scoreLabel;
+
+    [SerializeField]
+    private AnimationCurve showCurve;
+
+    private bool continued;
+
+    public void Initialize(Camera viewCamera, GameView.GameViewParameters parameters)
+    {
+        panel.SetActive(false);
+    }
+
+    public void Destroy()
+    {
+        panel.SetActive(false);
+    }
+
+    /// <summary>
+    /// Shows the session's score, tells resultShown the session's state once the panel is in, and
+    /// ends when the player continues.
+    /// </summary>
+    public IEnumerator Logic(LevelSession session, Action<LevelSession.SessionState> resultShown)
+    {
+        continued = false;
+        scoreLabel.text = session.Points.ToString();
+        panel.SetActive(true);
+        yield return FiberAnimation.ScaleTransform(panel.transform, Vector3.zero, Vector3.one, showCurve);
+
+        resultShown(session.State);
+        while (!continued)
+        {
+            yield return null;
+        }
+        panel.SetActive(false);
+    }
+
+    private void ContinueClicked(UIEvent e)
+    {
+        continued = true;
+    }
+}
