@@ -73,7 +73,7 @@ public static partial class Host
         Console.WriteLine("   " + string.Concat(Enumerable.Range(0, width).Select(x => x.ToString().PadRight(column))));
         LevelSession session = view.Session;
         Console.WriteLine("moves " + session.MovesLeft + ", score " + session.Points + ", state " + session.State
-            + (view.intro.IsRunning ? ", intro running" : "") + (simulation.IsRunning ? ", board moving" : ""));
+            + (view.intro.IsRunning ? ", intro running" : "") + (simulation.IsRunning ? ", board moving" : "") + ", music " + (AudioDevice.Music ?? "none"));
         foreach (Entity e in simulation.World.Entities.Where(e => e.GetComponent<CollectGoal>() != null))
         {
             CollectGoal goal = e.GetComponent<CollectGoal>();
@@ -156,6 +156,7 @@ public static partial class Host
         GameView view = FindGameView();
         if (view != null)
         {
+            Settle(args);
             view.Close(null);
         }
         Boot.PlayLevel(Resources.Load<VelviNia.PuzzleGame.MainLevels.MainLevelDatabase>("Levels/MainLevelDatabase").GetLevel(int.Parse(args[0]) - 1));
@@ -167,9 +168,8 @@ public static partial class Host
     private static void Pause(string[] args)
     {
         GameView view = FindGameView();
-        GameViewLayout layout = view != null ? view.GetComponentInChildren<GameViewLayout>() : null;
-        UIButton button = layout != null ? layout.GetComponentInChildren<UIButton>(true) : null;
-        if (button == null || !button.gameObject.activeInHierarchy)
+        UIButton button = view != null ? view.GetComponentInChildren<GameViewLayout>(true).GetComponentInChildren<UIButton>(true) : null;
+        if (button == null || !button.gameObject.activeSelf)
         {
             Console.WriteLine(button == null ? "no game view open" : "the pause button is hidden (first level)");
             return;

@@ -5,8 +5,8 @@ using UnityEngine;
 /// </summary>
 public class AchievementsLevelSessionListener
 {
-    public const string MovesKey = "achievements.moves";
-    public const string GoalPiecesKey = "achievements.goalPieces";
+    private const string MovesKey = "achievements.moves";
+    private const string GoalPiecesKey = "achievements.goalPieces";
 
     public void Initialize(LevelSession session, LevelSimulation simulation)
     {

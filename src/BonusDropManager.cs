@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class BonusDropManager
 {
-    public const int MovesBetweenDrops = 5;
+    private const int MovesBetweenDrops = 5;
     private const string CollectedKey = "bonusDrops.collected";
 
     private static BonusDropManager instance;

@@ -9,7 +9,8 @@ using VelviNia.Foundation;
 
 /// <summary>
 /// The game's start: creates the services and the A/B-testing module, registers them in
-/// ManagerRepository, then raises BootCompleted (the first A/B refresh).
+/// ManagerRepository, then raises BootCompleted (the first A/B refresh, then the game view on the
+/// first level).
 /// </summary>
 public class Boot : MonoBehaviour
 {
@@ -50,12 +51,11 @@ public class Boot : MonoBehaviour
     /// Opens the game view on the level with a new session, as a normal play (results shown,
     /// aftermath on), and closes it with the session's state when the play ends.
     /// </summary>
-    public static GameView PlayLevel(LevelProxy level)
+    public static void PlayLevel(LevelProxy level)
     {
         var session = new LevelSession(level);
         var parameters = new GameView.GameViewParameters { Session = session, ShowLevelResult = true };
         GameView view = UIViewManager.Instance.ShowView<GameView>(parameters).View;
         view.PlayEnded += () => view.Close(session.State);
-        return view;
     }
 }

@@ -56,9 +56,9 @@ public class GameViewUI : MonoBehaviour
     /// </summary>
     public Func<IEnumerator> OnGameViewUIReady { get; set; }
 
-    public bool IsTutorialRunning { get; set; }
+    public bool IsTutorialRunning { get; private set; }
 
-    public bool IsBoosterRunning { get; set; }
+    public bool IsBoosterRunning { get; private set; }
 
     public Vector3 MovesLocation
     {

@@ -1,5 +1,5 @@
-// Stand-in for the device's audio output: nothing is heard; it tells which sounds start and which
-// music plays, at what volume.
+// Stand-in for the device's audio output: nothing is heard; it tells which sounds start, and keeps
+// which music plays at what volume.
 using System;
 
 public static class AudioDevice

@@ -1,0 +1,142 @@
+using System.Linq;
+using ECS;
+using UnityEngine;
+using VelviNia.Foundation;
+using VelviNia.PuzzleGame.PiggyBank;
+using Xunit;
+
+/// <summary>
+/// Jobs G1-G4: the game screen that the game's start opens, played as a player does.
+/// </summary>
+[Collection("Engine")]
+public class GameJobTests
+{
+    [Fact]
+    public void G1_IntroTapsGroupsLoneTapsHintsAndMerges()
+    {
+        GameView game = GamePlayer.Start();
+        ViewTestHost.Frames(2);
+        Assert.True(game.intro.IsRunning);
+        GamePlayer.Tap(new Point(0, 0));
+        ViewTestHost.Frames(15);
+        Assert.False(game.intro.IsRunning);
+        GamePlayer.Settle();
+
+        Point group = GamePlayer.Best();
+        GamePlayer.Tap(group);
+        Assert.Equal(24, game.Session.MovesLeft);
+        Assert.True(game.Session.Points > 0);
+        GamePlayer.Settle();
+        Assert.All(GamePlayer.Pieces().Values, piece => Assert.NotNull(piece));
+
+        var lone = GamePlayer.Pieces().First(p => p.Value.GetComponent<Matchable>() != null && p.Value.GetComponent<Matchable>().GroupSize == 1);
+        GamePlayer.Tap(lone.Key);
+        ViewTestHost.Frames(2);
+        Assert.Contains("deny", GamePlayer.Sounds);
+        Assert.NotEqual(0f, lone.Value.GetComponent<Renderable>().Transform.localRotation.eulerAngles.z);
+        Assert.Equal(24, game.Session.MovesLeft);
+
+        bool hinted = false;
+        for (int i = 0; i < 60 && !hinted; i++)
+        {
+            ViewTestHost.Frames(1);
+            hinted = game.BoardRoot.GetComponentsInChildren<UISprite>().Any(s => s.materialIndex == 3);
+        }
+        Assert.True(hinted);
+
+        bool merged = false;
+        for (int i = 0; i < 15 && !merged; i++)
+        {
+            Point tap = GamePlayer.Best();
+            Entity piece = GamePlayer.Pieces()[tap];
+            bool big = piece.GetComponent<Matchable>() != null && piece.GetComponent<Matchable>().GroupSize >= LevelSimulation.PowerGroupSize;
+            GamePlayer.Tap(tap);
+            GamePlayer.Settle();
+            merged = big && GamePlayer.Pieces().Values.Any(p => p.GetComponent<Power>() != null);
+        }
+        Assert.True(merged);
+        Assert.Contains("merge", GamePlayer.Sounds);
+    }
+
+    [Fact]
+    public void G2_PlayingToTheGoalsWinsThroughLogoAftermathAndResults()
+    {
+        GameView game = GamePlayer.Start();
+        UIViewManager.UIViewState state = GamePlayer.GameState;
+        int coins = ManagerRepository.Get<PiggyBankSystem>().Coins;
+        GamePlayer.Settle();
+        for (int i = 0; i < 25 && game.Session.State == LevelSession.SessionState.Playing; i++)
+        {
+            GamePlayer.Tap(GamePlayer.Best(Colorable.ColorType.Red, Colorable.ColorType.Blue));
+            GamePlayer.Settle();
+        }
+        Assert.Equal(LevelSession.SessionState.GoalReached, game.Session.State);
+
+        GamePlayer.Wait(() => GamePlayer.IsOpen<BlastLogoView>());
+        Assert.Contains("level_complete", GamePlayer.Sounds);
+        int points = game.Session.Points;
+        GameObject results = EngineLoop.Find("GameView/Result/Panel");
+        GamePlayer.Wait(() => results.activeSelf);
+        Assert.False(GamePlayer.IsOpen<BlastLogoView>());
+        Assert.True(game.Session.Points > points);
+        Assert.Equal(LevelSession.SessionState.Completed, game.Session.State);
+        Assert.All(game.goalArea.GetComponentsInChildren<CollectGoalIcon>(), icon => Assert.Equal("0", icon.GetComponentInChildren<UILabel>(true).text));
+
+        GamePlayer.Click("GameView/Result/Panel/Continue");
+        GamePlayer.Wait(() => state.IsClosed);
+        Assert.True(state.ClosingResult == LevelSession.SessionState.Completed);
+        Assert.True(ManagerRepository.Get<PiggyBankSystem>().Coins > coins);
+    }
+
+    [Fact]
+    public void G3_OutOfMovesOffersFiveMoreThenFails()
+    {
+        GamePlayer.Start();
+        GameView game = GamePlayer.Open(GamePlayer.MainLevel(1));
+        UIViewManager.UIViewState state = GamePlayer.GameState;
+        GamePlayer.Settle();
+        for (int round = 0; round < 2; round++)
+        {
+            for (int i = 0; i < 10 && game.Session.State == LevelSession.SessionState.Playing; i++)
+            {
+                GamePlayer.Tap(GamePlayer.Best(Colorable.ColorType.Green, Colorable.ColorType.Yellow));
+                GamePlayer.Settle();
+            }
+            Assert.Equal(LevelSession.SessionState.NoMoreMoves, game.Session.State);
+            GamePlayer.Wait(() => GamePlayer.IsOpen<OutOfMovesView>());
+            GamePlayer.Click(round == 0 ? "OutOfMovesView/AddMoves" : "OutOfMovesView/GiveUp");
+            if (round == 0)
+            {
+                GamePlayer.Wait(() => !GamePlayer.IsOpen<OutOfMovesView>());
+                GamePlayer.Settle();
+                Assert.Equal(5, game.Session.MovesLeft);
+                Assert.Equal(LevelSession.SessionState.Playing, game.Session.State);
+            }
+        }
+        Assert.True(state.IsClosed && state.ClosingResult == LevelSession.SessionState.Failed);
+    }
+
+    [Fact]
+    public void G4_PauseButtonAndForegroundOpenThePauseMenu()
+    {
+        GameView game = GamePlayer.Start();
+        GamePlayer.Settle();
+        ManagerRepository.Get<ApplicationLifeCycleEvents>().RaiseApplicationWillEnterForeground();
+        ViewTestHost.Frames(1);
+        Assert.True(GamePlayer.IsOpen<PauseMenuView>());
+        GamePlayer.Tap(GamePlayer.Best());
+        Assert.Equal(25, game.Session.MovesLeft);
+        GamePlayer.Click("PauseMenuView/Resume");
+        Assert.False(GamePlayer.IsOpen<PauseMenuView>());
+        GamePlayer.Tap(GamePlayer.Best());
+        Assert.Equal(24, game.Session.MovesLeft);
+
+        game = GamePlayer.Open(GamePlayer.MainLevel(1));
+        UIViewManager.UIViewState state = GamePlayer.GameState;
+        GamePlayer.Settle();
+        GamePlayer.Click("GameView/UI/GameViewUI(Clone)/Bottom/Layout/Pause");
+        Assert.True(GamePlayer.IsOpen<PauseMenuView>());
+        GamePlayer.Click("PauseMenuView/Quit");
+        Assert.True(state.IsClosed && state.ClosingResult == LevelSession.SessionState.Abandoned);
+    }
+}

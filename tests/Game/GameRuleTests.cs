@@ -1,0 +1,100 @@
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using VelviNia.Foundation;
+using VelviNia.PuzzleGame.HotStreak;
+using Xunit;
+
+/// <summary>
+/// The rules the game screen's jobs rest on, on small levels opened as the game's start opens one.
+/// </summary>
+[Collection("Engine")]
+public class GameRuleTests
+{
+    /// <summary>
+    /// A one-row level of the pieces ('P' power, 'y' yellow cookie) refilled with yellow cookies.
+    /// </summary>
+    private static LevelProxy Level(string pieces, string goalId, int goalAmount, int moves)
+    {
+        Level level = ScriptableObject.CreateInstance<Level>();
+        level.cells = new[] { new string('#', pieces.Length) };
+        level.pieceKeys = new List<Level.PieceKey> {
+            new Level.PieceKey { key = "P", id = "Power" },
+            new Level.PieceKey { key = "y", id = "Cookie", color = Colorable.ColorType.Yellow } };
+        level.layers.Add(new Level.Layer { rows = new[] { pieces } });
+        level.spawnColors.Add(Colorable.ColorType.Yellow);
+        level.collectGoals.Add(new Level.CollectGoal { id = goalId, color = Colorable.ColorType.Red, amount = goalAmount });
+        level.moves = moves;
+        return new LevelProxy(null, 1, level, LevelDifficulty.Normal);
+    }
+
+    private static UIViewManager.UIViewState TapOnce(LevelProxy level)
+    {
+        GamePlayer.Start();
+        GameView game = GamePlayer.Open(level);
+        UIViewManager.UIViewState state = GamePlayer.GameState;
+        GamePlayer.Settle();
+        GamePlayer.Tap(new Point(0, 0));
+        GamePlayer.Settle();
+        Assert.True(game.Simulation.NoPossibleMatches);
+        Assert.Equal(0, game.Session.MovesLeft);
+        return state;
+    }
+
+    [Fact]
+    public void GoalWinsOverNoMatchWhichFailsBeforeNoMoves()
+    {
+        TapOnce(Level("P", "Power", 1, 1));
+        Assert.Equal(LevelSession.SessionState.GoalReached, GamePlayer.Game.Session.State);
+        GamePlayer.Wait(() => GamePlayer.IsOpen<BlastLogoView>());
+
+        UIViewManager.UIViewState lost = TapOnce(Level("P", "Cookie", 5, 1));
+        Assert.Equal(LevelSession.SessionState.NoPossibleMoves, GamePlayer.Game.Session.State);
+        GamePlayer.Wait(() => lost.IsClosed);
+        Assert.True(lost.ClosingResult == LevelSession.SessionState.Failed);
+    }
+
+    [Fact]
+    public void InputIsUnboundAfterAWin()
+    {
+        GamePlayer.Start();
+        GameView game = GamePlayer.Open(Level("P", "Power", 1, 3));
+        GamePlayer.Settle();
+        GamePlayer.Tap(new Point(0, 0));
+        GamePlayer.Settle();
+        Assert.Equal(LevelSession.SessionState.GoalReached, game.Session.State);
+
+        int clicks = 0;
+        game.Simulation.World.GetSystem<ClickSystem>().LocationClicked += p => clicks++;
+        GamePlayer.Tap(new Point(0, 0));
+        Assert.Equal(0, clicks);
+        Assert.Equal(2, game.Session.MovesLeft);
+    }
+
+    [Fact]
+    public void HotStreakMovesAreSpentBeforeTheOutOfMovesView()
+    {
+        GamePlayer.Start();
+        HotStreakManager manager = ManagerRepository.Get<HotStreakManager>();
+        ((HotStreakConfig)typeof(HotStreakManager).GetField("config", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager)).Type = "ExtraMoves";
+        PlayerPrefs.SetInt("HotStreakProgress", 3);
+        GameView game = GamePlayer.Open(Level("yy", "Cookie", 5, 1));
+        GamePlayer.Settle();
+        Assert.Equal(3, game.HotStreakLifeSaverUI.LifeSaverMoves);
+
+        GamePlayer.Tap(new Point(0, 0));
+        GamePlayer.Settle();
+        Assert.Equal(LevelSession.SessionState.NoMoreMoves, game.Session.State);
+        GamePlayer.Wait(() => game.Session.State == LevelSession.SessionState.Playing);
+        Assert.Equal(3, game.Session.MovesLeft);
+        Assert.False(GamePlayer.IsOpen<OutOfMovesView>());
+
+        for (int i = 0; i < 3; i++)
+        {
+            GamePlayer.Tap(new Point(0, 0));
+            GamePlayer.Settle();
+        }
+        GamePlayer.Wait(() => GamePlayer.IsOpen<OutOfMovesView>());
+        Assert.Equal(0, game.HotStreakLifeSaverUI.LifeSaverMoves);
+    }
+}
