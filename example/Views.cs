@@ -51,7 +51,7 @@ public static partial class Host
         return arg;
     }
 
-    [Command("click", "click <path>: clicks the button at that path of GameObject names (see views)")]
+    [Command("click", "click <path>: clicks the button at that path of GameObject names (see views), then runs a frame")]
     private static void Click(string[] args)
     {
         GameObject target = EngineLoop.Find(args[0]);
@@ -63,8 +63,12 @@ public static partial class Host
         }
         bool taken = button.isActiveAndEnabled && UICamera.InputEnabled;
         button.Click();
-        Console.WriteLine("clicked " + args[0] + (taken ? "" : " (no effect: button inactive or input disabled)")
-            + (UICamera.InputEnabled ? "" : "; input now disabled"));
+        Console.WriteLine("clicked " + args[0] + (taken ? "" : " (no effect: button inactive or input disabled)"));
+        Frames(1);
+        if (!UICamera.InputEnabled)
+        {
+            Console.WriteLine("input disabled");
+        }
         ReportClosed();
     }
 
@@ -202,7 +206,7 @@ public static partial class Host
         string parts = Describe(t, false);
         if (parts.Length > 0)
         {
-            Console.WriteLine("  " + path + (t.gameObject.activeSelf ? "" : " (inactive)") + ": " + parts);
+            Console.WriteLine("  " + path + (t.gameObject.activeInHierarchy ? "" : " (inactive)") + ": " + parts);
         }
         for (int i = 0; i < t.childCount; i++)
         {

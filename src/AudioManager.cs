@@ -26,7 +26,7 @@ public class AudioManager
     /// </summary>
     public void SetMusic(SoundReference music, bool loop)
     {
-        AudioDevice.PlayMusic(music != null ? music.Clip : null, loop);
+        AudioDevice.PlayMusic(music != null ? music.Clip : null);
     }
 
     /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Fibers;
 using UnityEngine;
 
 /// <summary>
@@ -15,9 +14,6 @@ public class GameViewResult : MonoBehaviour
     [SerializeField]
     private UILabel scoreLabel;
 
-    [SerializeField]
-    private AnimationCurve showCurve;
-
     private bool continued;
 
     public void Initialize(Camera viewCamera, GameView.GameViewParameters parameters)
@@ -31,16 +27,14 @@ public class GameViewResult : MonoBehaviour
     }
 
     /// <summary>
-    /// Shows the session's score, tells resultShown the session's state once the panel is in, and
-    /// ends when the player continues.
+    /// Shows the session's score, tells resultShown the session's state, and ends when the player
+    /// continues.
     /// </summary>
     public IEnumerator Logic(LevelSession session, Action<LevelSession.SessionState> resultShown)
     {
         continued = false;
         scoreLabel.text = session.Points.ToString();
         panel.SetActive(true);
-        yield return FiberAnimation.ScaleTransform(panel.transform, Vector3.zero, Vector3.one, showCurve);
-
         resultShown(session.State);
         while (!continued)
         {

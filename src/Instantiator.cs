@@ -20,7 +20,7 @@ public class Instantiator : MonoBehaviour
 
     private GameObject instance;
 
-    protected virtual void Awake()
+    void Awake()
     {
         if (instance == null)
         {

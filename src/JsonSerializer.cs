@@ -46,19 +46,6 @@ public static class JsonSerializer
         {
             return value;
         }
-        if (value is Enum)
-        {
-            return value.ToString();
-        }
-        if (value is IDictionary)
-        {
-            Hashtable table = new Hashtable();
-            foreach (DictionaryEntry entry in (IDictionary)value)
-            {
-                table[entry.Key.ToString()] = ToJson(entry.Value);
-            }
-            return table;
-        }
         if (value is IList)
         {
             ArrayList list = new ArrayList();
@@ -81,10 +68,6 @@ public static class JsonSerializer
         {
             return value;
         }
-        if (type.IsEnum)
-        {
-            return value is string ? Enum.Parse(type, (string)value) : Enum.ToObject(type, value);
-        }
         if (value is ArrayList)
         {
             IList list = (IList)Activator.CreateInstance(type);
@@ -98,15 +81,6 @@ public static class JsonSerializer
         if (table == null)
         {
             return Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
-        }
-        if (typeof(IDictionary).IsAssignableFrom(type))
-        {
-            IDictionary dictionary = (IDictionary)Activator.CreateInstance(type);
-            foreach (DictionaryEntry entry in table)
-            {
-                dictionary[entry.Key] = FromJson(entry.Value, elementType ?? type.GetGenericArguments()[1], null);
-            }
-            return dictionary;
         }
         object obj = Activator.CreateInstance(type, true);
         foreach (PropertyInfo property in type.GetProperties(BindingFlags.Public | BindingFlags.Instance))

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 
 /// <summary>
 /// One play of a level: moves, points, state and stats.
@@ -19,11 +18,8 @@ public class LevelSession
 
 	public class ClickStats
 	{
-		public readonly List<Point> Locations = new List<Point>();
-
 		public void AddClick(Point location, object booster = null)
 		{
-			Locations.Add(location);
 		}
 	}
 

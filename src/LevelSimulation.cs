@@ -13,7 +13,7 @@ using UnityEngine;
 public class LevelSimulation
 {
 	public const int PowerGroupSize = 5;
-	public const float MergeTime = 0.4f;
+	private const float MergeTime = 0.4f;
 	private const string BasicPiece = "Cookie";
 	private const string PowerPiece = "Power";
 	private const int ShuffleTries = 20;

@@ -20,10 +20,6 @@ public static class MiniJsonExtensions {
         return Deserialize(json) as Hashtable;
     }
 
-    public static ArrayList arrayListFromJson(this string json) {
-        return Deserialize(json) as ArrayList;
-    }
-
     /// <summary>
     /// Parses JSON text; null when the text is null or not valid JSON.
     /// </summary>
@@ -43,7 +39,7 @@ public static class MiniJsonExtensions {
         }
     }
 
-    public static string Serialize(object value, bool pretty) {
+    private static string Serialize(object value, bool pretty) {
         StringBuilder builder = new StringBuilder();
         Write(builder, value, pretty, 0);
         return builder.ToString();

@@ -36,9 +36,4 @@ public struct Point
 	{
 		return X * 397 ^ Y;
 	}
-
-	public override string ToString()
-	{
-		return "(" + X + ", " + Y + ")";
-	}
 }

@@ -12,15 +12,10 @@ public class RewardGrid : MonoBehaviour
 	private readonly List<RewardItem> items = new List<RewardItem>();
 
 	/// <summary>
-	/// Replaces the shown rewards, with or without their amounts.
+	/// Shows the rewards, with or without their amounts.
 	/// </summary>
 	public void Initialize(List<ItemAmount> rewards, bool showAmounts)
 	{
-		foreach (RewardItem item in items)
-		{
-			DestroyImmediate(item.gameObject);
-		}
-		items.Clear();
 		if (rewards != null)
 		{
 			foreach (ItemAmount reward in rewards)

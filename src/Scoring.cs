@@ -5,7 +5,7 @@ using System;
 /// </summary>
 public class Scoring
 {
-	public const int PointsPerPiece = 10;
+	private const int PointsPerPiece = 10;
 
 	/// <summary>
 	/// Location, points, and whether they came from a merge (shown without floating points).

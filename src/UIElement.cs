@@ -8,7 +8,7 @@ public class UIElement : MonoBehaviour
     [SerializeField]
     private Vector2 size;
 
-    public virtual Vector2 Size
+    public Vector2 Size
     {
         get { return size; }
         set { size = value; }

@@ -137,7 +137,7 @@ public class UIViewManager : MonoBehaviour
 		T view = Create<T>();
 		UIViewStateGeneric<T> state = new UIViewStateGeneric<T>(view);
 		views.Add(state);
-		view.Appear(parameters ?? new object[0]);
+		view.Appear(parameters);
 		UpdateFocus();
 		return state;
 	}
@@ -187,12 +187,7 @@ public class UIViewManager : MonoBehaviour
 
 	private T Create<T>() where T : UIView
 	{
-		GameObject prefab = Resources.Load<GameObject>("Views/" + typeof(T).Name);
-		if (prefab == null)
-		{
-			throw new ArgumentException("No view prefab at Resources/Views/" + typeof(T).Name);
-		}
-		GameObject go = Instantiate(prefab);
+		GameObject go = Instantiate(Resources.Load<GameObject>("Views/" + typeof(T).Name));
 		go.name = typeof(T).Name;
 		return go.GetComponent<T>();
 	}
@@ -215,11 +210,11 @@ public class UIViewManager : MonoBehaviour
 		{
 			screenWidth = Screen.width;
 			screenHeight = Screen.height;
-			foreach (UIViewState state in views.ToArray())
+			foreach (UIViewState state in views)
 			{
 				state.View.TellScreenSizeChanged();
 			}
-			foreach (Overlay overlay in new List<Overlay>(overlays.Values))
+			foreach (Overlay overlay in overlays.Values)
 			{
 				overlay.View.TellScreenSizeChanged();
 			}

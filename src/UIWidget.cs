@@ -8,7 +8,7 @@ public class UIWidget : UIElement
     [SerializeField]
     private Color color = Color.white;
 
-    public virtual Color Color
+    public Color Color
     {
         get { return color; }
         set { color = value; }

@@ -23,31 +23,22 @@ public class AnalyticsCollector : IAnalytics
 
     public readonly List<LoggedEvent> Events = new List<LoggedEvent>();
 
-    private readonly List<IEventDecorator> decorators = new List<IEventDecorator>();
-
     public event Action<LoggedEvent> EventLogged;
 
+    /// <summary>
+    /// The game registers no event decorator.
+    /// </summary>
     public void RegisterDecorator(IEventDecorator decorator)
     {
-        decorators.Add(decorator);
+        throw new NotSupportedException("No event decorators in the analytics stand-in");
     }
 
     /// <summary>
-    /// Records the event after its decorators ran: parameters by property name (first letter lower
-    /// case), private ones of base classes too; unset or null optional ones are left out.
+    /// Records the event: parameters by property name (first letter lower case), private ones of
+    /// base classes too; unset or null optional ones are left out.
     /// </summary>
     public void LogEvent(object eventObject, double overrideEventTimestamp = -1, string overrideSessionId = null)
     {
-        foreach (IEventDecorator decorator in decorators)
-        {
-            foreach (Type type in decorator.GetType().GetInterfaces())
-            {
-                if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(IEventDecorator<>) && type.GetGenericArguments()[0].IsInstanceOfType(eventObject))
-                {
-                    type.GetMethod("Decorate").Invoke(decorator, new[] { eventObject });
-                }
-            }
-        }
         var parameters = new SortedDictionary<string, object>();
         for (Type type = eventObject.GetType(); type != null; type = type.BaseType)
         {

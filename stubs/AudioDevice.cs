@@ -14,8 +14,6 @@ public static class AudioDevice
     /// </summary>
     public static string Music { get; private set; }
 
-    public static bool MusicLoops { get; private set; }
-
     public static float MusicVolume { get; set; }
 
     public static void PlaySound(string clip, float delay)
@@ -26,10 +24,9 @@ public static class AudioDevice
         }
     }
 
-    public static void PlayMusic(string clip, bool loop)
+    public static void PlayMusic(string clip)
     {
         Music = clip;
-        MusicLoops = loop;
         MusicVolume = 1f;
     }
 }

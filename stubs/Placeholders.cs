@@ -34,8 +34,3 @@ namespace Fibers.Actions {
     internal static class FibersActionsPlaceholder {
     }
 }
-
-namespace VelviNia.UserSupport.View {
-    internal static class VelviNiaUserSupportViewPlaceholder {
-    }
-}

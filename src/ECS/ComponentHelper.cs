@@ -16,11 +16,8 @@ namespace ECS
 
 		private static int Register(global::System.Type type)
 		{
-			lock (types)
-			{
-				types.Add(type);
-				return types.Count - 1;
-			}
+			types.Add(type);
+			return types.Count - 1;
 		}
 
 		public static int GetId(global::System.Type type)
@@ -30,10 +27,7 @@ namespace ECS
 
 		public static global::System.Type GetType(int id)
 		{
-			lock (types)
-			{
-				return types[id];
-			}
+			return types[id];
 		}
 
 		/// <summary>

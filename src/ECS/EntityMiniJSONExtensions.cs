@@ -7,12 +7,9 @@ namespace ECS
 	/// </summary>
 	public static class EntityMiniJSONExtensions
 	{
-		/// <summary>
-		/// An empty table when the text is empty or not a JSON object.
-		/// </summary>
 		public static Hashtable hashtableFromJson(string json)
 		{
-			return MiniJsonExtensions.hashtableFromJson(json) ?? new Hashtable();
+			return MiniJsonExtensions.hashtableFromJson(json);
 		}
 	}
 }

@@ -46,7 +46,7 @@ namespace Fibers {
             return Animate(duration, curve, t => transform.localPosition = Vector3.LerpUnclamped(from, to, t));
         }
 
-        public static IEnumerator RotateTransform(Transform transform, Quaternion from, Quaternion to, AnimationCurve curve, float duration = 0f) {
+        public static IEnumerator RotateTransform(Transform transform, Quaternion from, Quaternion to, AnimationCurve curve, float duration) {
             return Animate(duration, curve, t => transform.localRotation = Quaternion.SlerpUnclamped(from, to, t));
         }
 
@@ -56,7 +56,7 @@ namespace Fibers {
         }
 
         public static Vector3 LerpNoClamp(Vector3 from, Vector3 to, float t) {
-            return from + (to - from) * t;
+            return Vector3.LerpUnclamped(from, to, t);
         }
     }
 }

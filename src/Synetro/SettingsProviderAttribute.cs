@@ -3,16 +3,13 @@ using System;
 namespace Synetro
 {
     /// <summary>
-    /// Registers an IPersistableState class with the persisted user settings under a key.
+    /// Names the key an IPersistableState class is kept under in the persisted user settings.
     /// </summary>
     [AttributeUsage(AttributeTargets.Class)]
     public class SettingsProviderAttribute : Attribute
     {
         public SettingsProviderAttribute(string key, bool flag = true)
         {
-            Key = key;
         }
-
-        public string Key { get; private set; }
     }
 }

@@ -114,7 +114,7 @@ namespace Spine {
 		}
 
 		/// <summary>Raises the events keyed after each track's last applied time, up to its time.</summary>
-		public void Apply(Skeleton skeleton) {
+		internal void Apply() {
 			for (int i = 0; i < tracks.Count; i++) {
 				TrackEntry current = tracks[i];
 				if (current == null) {

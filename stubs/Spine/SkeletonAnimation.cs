@@ -4,7 +4,7 @@ using Spine;
 using Spine.Unity;
 using UnityEngine;
 
-public class SkeletonAnimation : MonoBehaviour, ISkeletonAnimation, IAnimationStateComponent {
+public class SkeletonAnimation : MonoBehaviour, ISkeletonAnimation {
 	public SkeletonData skeletonData;
 	public string animationName;
 	public bool loop;
@@ -71,17 +71,13 @@ public class SkeletonAnimation : MonoBehaviour, ISkeletonAnimation, IAnimationSt
 	}
 
 	public void Update(float deltaTime) {
-		deltaTime *= timeScale;
-		skeleton.Update(deltaTime);
-		state.Update(deltaTime);
-		state.Apply(skeleton);
+		state.Update(deltaTime * timeScale);
+		state.Apply();
 		if (UpdateLocal != null) {
 			UpdateLocal(this);
 		}
-		skeleton.UpdateWorldTransform();
 		if (UpdateWorld != null) {
 			UpdateWorld(this);
-			skeleton.UpdateWorldTransform();
 		}
 		if (UpdateComplete != null) {
 			UpdateComplete(this);

@@ -52,9 +52,8 @@ namespace Spine {
 		}
 	}
 
+	/// <summary>A skeleton without bones: updating it or its world transform changes nothing.</summary>
 	public class Skeleton {
-		private float time;
-
 		public Skeleton(SkeletonData data) {
 			Data = data;
 		}
@@ -62,10 +61,8 @@ namespace Spine {
 		public SkeletonData Data { get; private set; }
 
 		public void Update(float delta) {
-			time += delta;
 		}
 
-		/// <summary>The stand-in has no bones, so there is no world transform to compute.</summary>
 		public void UpdateWorldTransform() {
 		}
 	}

@@ -2,10 +2,6 @@
 // Play starts nothing, so it is never playing.
 namespace UnityEngine {
     public sealed class Animation : Behaviour {
-        public bool isPlaying {
-            get { return false; }
-        }
-
         public bool Play() {
             return false;
         }

@@ -1,4 +1,4 @@
-// Stand-in of the Unity engine: the attributes the scripts carry, and SendMessageOptions.
+// Stand-in of the Unity engine: the attributes the scripts carry.
 using System;
 
 namespace UnityEngine {
@@ -17,10 +17,5 @@ namespace UnityEngine {
         public RequireComponent(Type requiredComponent) {
             m_Type0 = requiredComponent;
         }
-    }
-
-    public enum SendMessageOptions {
-        RequireReceiver = 0,
-        DontRequireReceiver = 1
     }
 }

@@ -3,18 +3,21 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
     public sealed class Camera : Behaviour {
+        private float size = 5f;
+
         /// <summary>The stand-in projects orthographically whatever this says.</summary>
-        public bool orthographic { get; set; } = true;
+        public bool orthographic { get; set; }
 
-        public float orthographicSize { get; set; } = 5f;
-
-        public float depth { get; set; }
+        public float orthographicSize {
+            get { return size; }
+            set { size = value; }
+        }
 
         public float aspect {
             get { return (float)Screen.width / Screen.height; }
         }
 
-        /// <summary>The enabled cameras of active objects, by depth.</summary>
+        /// <summary>The enabled cameras of active objects.</summary>
         public static Camera[] allCameras {
             get {
                 List<Camera> cameras = new List<Camera>();
@@ -28,9 +31,7 @@ namespace UnityEngine {
                         }
                     }
                 }
-                Camera[] sorted = cameras.ToArray();
-                System.Array.Sort(sorted, (a, b) => a.depth.CompareTo(b.depth));
-                return sorted;
+                return cameras.ToArray();
             }
         }
 

@@ -15,7 +15,6 @@ namespace UnityEngine {
             }
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             GameObject copy = CopyTree(source, null, map);
-            copy.isAsset = true;
             copy.name = source.name + "(Clone)";
             foreach (KeyValuePair<Object, Object> pair in map) {
                 if (pair.Key is Component && !(pair.Key is Transform)) {
@@ -24,17 +23,13 @@ namespace UnityEngine {
             }
             Transform from = source.transform;
             Transform to = copy.transform;
-            if (parent == null) {
+            if (parent == null || worldSpace) {
                 to.localPosition = from.position;
                 to.localRotation = from.rotation;
                 to.localScale = from.lossyScale;
-            } else if (worldSpace) {
-                to.localPosition = from.position;
-                to.localRotation = from.rotation;
-                to.localScale = from.lossyScale;
-                to.Attach(parent, true);
-            } else {
-                to.Attach(parent, false);
+            }
+            if (parent != null) {
+                to.Attach(parent, worldSpace);
             }
             foreach (Object o in map.Values) {
                 MonoBehaviour behaviour = o as MonoBehaviour;
@@ -42,7 +37,6 @@ namespace UnityEngine {
                     EngineLoop.behaviours.Add(behaviour);
                 }
             }
-            copy.isAsset = false;
             EngineLoop.RefreshActive(copy);
             return component != null ? map[component] : copy;
         }

@@ -1,5 +1,4 @@
 // Stand-in of the Unity engine: Component, Behaviour and MonoBehaviour.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine {
@@ -26,10 +25,6 @@ namespace UnityEngine {
             return gameObjectRef.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type) {
-            return gameObjectRef.GetComponent(type);
-        }
-
         public T[] GetComponents<T>() {
             return gameObjectRef.GetComponents<T>();
         }
@@ -46,28 +41,12 @@ namespace UnityEngine {
             return gameObjectRef.GetComponentsInChildren<T>();
         }
 
-        public T[] GetComponentsInChildren<T>(bool includeInactive) {
-            return gameObjectRef.GetComponentsInChildren<T>(includeInactive);
-        }
-
         public void GetComponentsInChildren<T>(List<T> results) {
             gameObjectRef.GetComponentsInChildren(results);
         }
 
         public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) {
             gameObjectRef.GetComponentsInChildren(includeInactive, results);
-        }
-
-        public void SendMessage(string methodName) {
-            gameObjectRef.SendMessage(methodName);
-        }
-
-        public void SendMessage(string methodName, object value) {
-            gameObjectRef.SendMessage(methodName, value);
-        }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options) {
-            gameObjectRef.SendMessage(methodName, value, options);
         }
 
         /// <summary>Removes the component from its object (OnDisable, then OnDestroy if it woke).</summary>
@@ -141,16 +120,8 @@ namespace UnityEngine {
                 Messages.Send(this, Message.OnDisable);
             }
         }
-
-        internal void ResetState() {
-            awoken = false;
-            started = false;
-            enabledSent = false;
-        }
     }
 
     public class MonoBehaviour : Behaviour {
-        public MonoBehaviour() {
-        }
     }
 }

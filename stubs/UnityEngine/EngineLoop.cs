@@ -8,9 +8,9 @@ namespace UnityEngine {
     public static class EngineLoop {
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
-        private static readonly List<KeyValuePair<Object, float>> pendingDestroy = new List<KeyValuePair<Object, float>>();
+        internal static readonly List<Object> pendingDestroy = new List<Object>();
 
-        /// <summary>Where PlayerPrefs keeps its file (and Application.persistentDataPath); null keeps them in memory.</summary>
+        /// <summary>Where PlayerPrefs keeps its file; null keeps it in memory.</summary>
         public static string SettingsFolder { get; set; }
 
         /// <summary>
@@ -82,21 +82,12 @@ namespace UnityEngine {
             return null;
         }
 
-        internal static void ScheduleDestroy(Object obj, float delay) {
-            pendingDestroy.Add(new KeyValuePair<Object, float>(obj, Time.time + delay));
-        }
-
+        /// <summary>Destroys what Object.Destroy marked, and what their OnDestroy marks.</summary>
         private static void DestroyDue() {
-            bool any = true;
-            while (any) {
-                any = false;
-                foreach (KeyValuePair<Object, float> entry in pendingDestroy.ToArray()) {
-                    if (entry.Value <= Time.time) {
-                        pendingDestroy.Remove(entry);
-                        entry.Key.DestroyNow();
-                        any = true;
-                    }
-                }
+            while (pendingDestroy.Count > 0) {
+                Object obj = pendingDestroy[0];
+                pendingDestroy.RemoveAt(0);
+                obj.DestroyNow();
             }
         }
 

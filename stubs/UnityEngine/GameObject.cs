@@ -11,9 +11,6 @@ namespace UnityEngine {
         /// <summary>activeInHierarchy as the behaviours last saw it (drives OnEnable/OnDisable).</summary>
         internal bool live = true;
 
-        public GameObject() : this("New Game Object") {
-        }
-
         public GameObject(string name) {
             this.name = name;
             Transform t = new Transform();
@@ -149,19 +146,11 @@ namespace UnityEngine {
             }
         }
 
-        public void SendMessage(string methodName) {
-            SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, object value) {
-            SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
         /// <summary>
         /// Calls the method of that name (public or not, with no parameter or one taking the value)
-        /// on every MonoBehaviour of this object.
+        /// on every MonoBehaviour of this object; an error is logged when none has it.
         /// </summary>
-        public void SendMessage(string methodName, object value, SendMessageOptions options) {
+        public void SendMessage(string methodName, object value) {
             bool received = false;
             if (activeInHierarchy) {
                 foreach (Component c in components.ToArray()) {
@@ -170,7 +159,7 @@ namespace UnityEngine {
                     }
                 }
             }
-            if (!received && options == SendMessageOptions.RequireReceiver) {
+            if (!received) {
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
             }
         }

@@ -14,10 +14,6 @@ namespace UnityEngine {
             return button == 0 && pressed && !pressedLastFrame;
         }
 
-        public static bool GetMouseButtonUp(int button) {
-            return button == 0 && !pressed && pressedLastFrame;
-        }
-
         internal static void Set(Vector3 position, bool down) {
             mousePosition = position;
             pressed = down;

@@ -23,10 +23,6 @@ namespace UnityEngine {
             return instanceId;
         }
 
-        public override string ToString() {
-            return name + " (" + GetType().FullName + ")";
-        }
-
         public override bool Equals(object other) {
             Object o = other as Object;
             if (ReferenceEquals(o, null) && other != null) {
@@ -62,26 +58,17 @@ namespace UnityEngine {
             return !(a == b);
         }
 
-        /// <summary>
-        /// Destroys the object at the end of the frame (after t seconds of game time when t > 0).
-        /// </summary>
-        public static void Destroy(Object obj, float t) {
-            if (obj) {
-                EngineLoop.ScheduleDestroy(obj, t);
-            }
-        }
-
+        /// <summary>Destroys the object at the end of the frame.</summary>
         public static void Destroy(Object obj) {
-            Destroy(obj, 0f);
+            if (obj) {
+                EngineLoop.pendingDestroy.Add(obj);
+            }
         }
 
         public static void DestroyImmediate(Object obj) {
             if (obj) {
                 obj.DestroyNow();
             }
-        }
-
-        public static void DontDestroyOnLoad(Object target) {
         }
 
         internal virtual void DestroyNow() {
@@ -99,29 +86,12 @@ namespace UnityEngine {
             return copy;
         }
 
-        public static Object Instantiate(Object original) {
-            return Cloner.Clone(original, null, false);
-        }
-
-        public static Object Instantiate(Object original, Transform parent) {
-            return Cloner.Clone(original, parent, false);
-        }
-
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) {
-            return Cloner.Clone(original, parent, instantiateInWorldSpace);
-        }
-
         public static T Instantiate<T>(T original) where T : Object {
-            return (T)Instantiate((Object)original);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object {
-            return (T)Instantiate((Object)original, parent);
+            return (T)Cloner.Clone(original, null, false);
         }
 
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object {
-            return (T)Instantiate((Object)original, parent, worldPositionStays);
+            return (T)Cloner.Clone(original, parent, worldPositionStays);
         }
-
     }
 }

@@ -1,21 +1,11 @@
-// Stand-in of the Unity engine: ParticleSystem, a holder of its playing and emitting state (no particles).
+// Stand-in of the Unity engine: ParticleSystem, a holder of its emitting state (no particles).
 namespace UnityEngine {
     public sealed class ParticleSystem : Component {
         private bool emissionEnabled = true;
 
-        public bool isPlaying { get; private set; }
-
         /// <summary>A view of the system's emission: setting enabled on any copy changes the system.</summary>
         public EmissionModule emission {
             get { return new EmissionModule(this); }
-        }
-
-        public void Play() {
-            isPlaying = true;
-        }
-
-        public void Stop() {
-            isPlaying = false;
         }
 
         public struct EmissionModule {

@@ -6,13 +6,12 @@ using System.IO;
 
 namespace UnityEngine {
     /// <summary>
-    /// Ints, floats and strings by key, written to the settings folder on every change and read back
+    /// Ints and strings by key, written to the settings folder on every change and read back
     /// at the first use after a start (in memory only while no folder is set).
     /// </summary>
     public static class PlayerPrefs {
         private const string FileName = "PlayerPrefs.json";
         private static Hashtable ints;
-        private static Hashtable floats;
         private static Hashtable strings;
 
         public static int GetInt(string key, int defaultValue = 0) {
@@ -25,16 +24,6 @@ namespace UnityEngine {
             Set(ints, key, value);
         }
 
-        public static float GetFloat(string key, float defaultValue = 0f) {
-            Load();
-            return floats.ContainsKey(key) ? Convert.ToSingle(floats[key], CultureInfo.InvariantCulture) : defaultValue;
-        }
-
-        public static void SetFloat(string key, float value) {
-            Load();
-            Set(floats, key, (double)value);
-        }
-
         public static string GetString(string key, string defaultValue = "") {
             Load();
             return strings.ContainsKey(key) ? (string)strings[key] : defaultValue;
@@ -45,24 +34,10 @@ namespace UnityEngine {
             Set(strings, key, value);
         }
 
-        public static bool HasKey(string key) {
-            Load();
-            return ints.ContainsKey(key) || floats.ContainsKey(key) || strings.ContainsKey(key);
-        }
-
         public static void DeleteKey(string key) {
             Load();
             ints.Remove(key);
-            floats.Remove(key);
             strings.Remove(key);
-            Save();
-        }
-
-        public static void DeleteAll() {
-            Load();
-            ints.Clear();
-            floats.Clear();
-            strings.Clear();
             Save();
         }
 
@@ -72,7 +47,6 @@ namespace UnityEngine {
             if (folder != null) {
                 Hashtable all = new Hashtable();
                 all["int"] = ints;
-                all["float"] = floats;
                 all["string"] = strings;
                 Directory.CreateDirectory(folder);
                 File.WriteAllText(Path.Combine(folder, FileName), all.toJson());
@@ -85,7 +59,6 @@ namespace UnityEngine {
 
         private static void Set(Hashtable table, string key, object value) {
             ints.Remove(key);
-            floats.Remove(key);
             strings.Remove(key);
             table[key] = value;
             Save();
@@ -99,7 +72,6 @@ namespace UnityEngine {
             string path = folder == null ? null : Path.Combine(folder, FileName);
             Hashtable all = path != null && File.Exists(path) ? File.ReadAllText(path).hashtableFromJson() : null;
             ints = Table(all, "int");
-            floats = Table(all, "float");
             strings = Table(all, "string");
         }
 

@@ -4,8 +4,6 @@ namespace UnityEngine {
         private Material shared;
         private Material instance;
 
-        public bool enabled { get; set; } = true;
-
         public int sortingOrder { get; set; }
 
         public Material sharedMaterial {
@@ -20,15 +18,10 @@ namespace UnityEngine {
         public Material material {
             get {
                 if (instance == null) {
-                    instance = shared == null ? new Material((Shader)null) : new Material(shared);
-                    instance.name = (shared == null ? "Default-Material" : shared.name) + " (Instance)";
+                    instance = shared == null ? new Material() : (Material)shared.Duplicate();
                     shared = instance;
                 }
                 return instance;
-            }
-            set {
-                shared = value;
-                instance = value;
             }
         }
     }
@@ -59,10 +52,6 @@ namespace UnityEngine {
                     shared = instance;
                 }
                 return instance;
-            }
-            set {
-                shared = value;
-                instance = value;
             }
         }
     }

@@ -18,20 +18,16 @@ namespace UnityEngine {
             return Load(path, typeof(T)) as T;
         }
 
-        public static Object Load(string path) {
-            return Load(path, typeof(Object));
-        }
-
         public static Object Load(string path, Type systemTypeInstance) {
             if (typeof(TextAsset).IsAssignableFrom(systemTypeInstance)) {
                 return LoadText(path);
             }
             if (systemTypeInstance == typeof(Texture2D) || systemTypeInstance == typeof(Texture)) {
                 return Cached(path + "|texture", delegate {
-                    Texture2D texture = new Texture2D(1, 1);
+                    Texture2D texture = new Texture2D(1, 1, TextureFormat.RGBA32, false);
                     string file = FindFile(path, null);
                     if (file != null) {
-                        texture.LoadImage(Read(file));
+                        texture.LoadImage(Read(file), false);
                     }
                     texture.name = Path.GetFileName(path);
                     return texture;
@@ -39,7 +35,7 @@ namespace UnityEngine {
             }
             if (systemTypeInstance == typeof(Material)) {
                 return Cached(path + "|material", delegate {
-                    Material material = new Material((Shader)null);
+                    Material material = new Material();
                     material.name = Path.GetFileName(path);
                     return material;
                 });

@@ -1,9 +1,13 @@
 // Stand-in of the Unity engine: Screen, sized by the host (EngineLoop.SetScreenSize; 1080 x 1920 by default).
 namespace UnityEngine {
     public static class Screen {
-        public static int width { get; private set; } = 1080;
+        static Screen() {
+            Reset();
+        }
 
-        public static int height { get; private set; } = 1920;
+        public static int width { get; private set; }
+
+        public static int height { get; private set; }
 
         internal static void Set(int w, int h) {
             width = w;

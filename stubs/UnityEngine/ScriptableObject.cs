@@ -3,14 +3,6 @@ using System;
 
 namespace UnityEngine {
     public class ScriptableObject : Object {
-        public static T CreateInstance<T>() where T : ScriptableObject {
-            return (T)CreateInstance(typeof(T));
-        }
-
-        public static ScriptableObject CreateInstance(Type type) {
-            return Create(type, null);
-        }
-
         /// <summary>Makes the object, lets fill set its fields, then sends Awake and OnEnable.</summary>
         internal static ScriptableObject Create(Type type, Action<ScriptableObject> fill) {
             ScriptableObject made = (ScriptableObject)Activator.CreateInstance(type, true);

@@ -5,9 +5,6 @@ namespace UnityEngine {
     public class TextAsset : Object {
         private readonly byte[] data;
 
-        public TextAsset(string text) : this(System.Text.Encoding.UTF8.GetBytes(text)) {
-        }
-
         internal TextAsset(byte[] data) {
             this.data = data;
         }

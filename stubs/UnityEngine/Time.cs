@@ -1,13 +1,17 @@
 // Stand-in of the Unity engine: Time, advanced by EngineLoop.Frame.
 namespace UnityEngine {
     public static class Time {
+        static Time() {
+            Reset();
+        }
+
         public static float deltaTime { get; private set; }
 
         public static float time { get; private set; }
 
         public static float unscaledDeltaTime { get; private set; }
 
-        public static float timeScale { get; set; } = 1f;
+        public static float timeScale { get; set; }
 
         internal static void Advance(float dt) {
             unscaledDeltaTime = dt;

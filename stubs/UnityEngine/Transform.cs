@@ -50,7 +50,7 @@ namespace UnityEngine {
         }
 
         public void SetParent(Transform parent, bool worldPositionStays) {
-            if (parent == parentRef || (parent != null && parent.IsChildOf(this))) {
+            if (parent == parentRef) {
                 return;
             }
             Attach(parent, worldPositionStays);
@@ -74,15 +74,6 @@ namespace UnityEngine {
                 rotation = worldRotation;
                 localScale = parent == null ? worldScale : Divide(worldScale, parent.lossyScale);
             }
-        }
-
-        public bool IsChildOf(Transform parent) {
-            for (Transform t = this; t != null; t = t.parentRef) {
-                if (t == parent) {
-                    return true;
-                }
-            }
-            return false;
         }
 
         /// <summary>The child at a '/'-separated path of names below this transform, or null.</summary>

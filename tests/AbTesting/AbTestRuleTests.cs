@@ -66,7 +66,7 @@ public class AbTestRuleTests
     [Fact]
     public void JsonSerializer_AbTestWithGroupAndMetaData()
     {
-        ArrayList json = "[{\"_id\":\"t1\",\"publishId\":\"p\",\"definitionVersion\":3,\"definitionHash\":\"h\",\"group\":{\"_id\":\"g\",\"control\":true,\"config\":{\"StoreBundlesEnabled\":true}}}]".arrayListFromJson();
+        ArrayList json = (ArrayList)MiniJsonExtensions.Deserialize("[{\"_id\":\"t1\",\"publishId\":\"p\",\"definitionVersion\":3,\"definitionHash\":\"h\",\"group\":{\"_id\":\"g\",\"control\":true,\"config\":{\"StoreBundlesEnabled\":true}}}]");
 
         AbTest test = JsonSerializer.ArrayListToGenericList<AbTest>(json)[0];
         AbTest copy = JsonSerializer.HashtableToObject<AbTest>(JsonSerializer.ObjectToHashtable(test).toJson().hashtableFromJson());

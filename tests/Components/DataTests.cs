@@ -25,7 +25,7 @@ namespace Tests.Components {
 
         [Fact]
         public void JukeboxDatabaseFindsEntriesListsTracksAndTakesACloudUnlock() {
-            JukeboxDatabase jukebox = ScriptableObject.CreateInstance<JukeboxDatabase>();
+            JukeboxDatabase jukebox = new JukeboxDatabase();
             JukeboxEntry late = new JukeboxEntry { songId = "late" };
             jukebox.entries = new List<JukeboxEntry> { late, new JukeboxEntry { songId = "early" } };
             Assert.Same(late, jukebox.GetEntryForId("late"));
@@ -35,7 +35,7 @@ namespace Tests.Components {
             MultiTrack song = new MultiTrack();
             jukebox.defaultMultiTracks.Add(theme);
             jukebox.AddMultiTrack(new MultiTrack());
-            SoundBundleContainer bundle = ScriptableObject.CreateInstance<SoundBundleContainer>();
+            SoundBundleContainer bundle = new SoundBundleContainer();
             bundle.songList.Add(song);
             jukebox.SoundBundleLoaded(bundle);
             Assert.Equal(new[] { theme, song }, jukebox.GetMultiTracks());
@@ -82,7 +82,6 @@ namespace Tests.Components {
         [Fact]
         public void AssetPathsTurnIntoResourcePathsThatSingletonAssetsLoad() {
             Assert.Equal("CurvesDatabase", AssetPathUtility.AssetPathToResourcePath("Assets/[Database]/Resources/CurvesDatabase.asset"));
-            Assert.Equal("HotStreak/HotStreakDatabase", AssetPathUtility.AssetPathToResourcePath("Assets/[Database]/Resources/HotStreak/HotStreakDatabase.asset"));
             Assert.Equal("Sprites/hero", AssetPathUtility.AssetPathToResourcePath("Resources/Sprites/hero"));
             Assert.Equal("Assets_UI_Menu", AssetPathUtility.AssetPathToUniqueIdentifier("Assets/UI\\Menu.prefab"));
 

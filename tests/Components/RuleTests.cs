@@ -14,7 +14,7 @@ namespace Tests.Components {
         }
 
         static bool Near(Vector3 a, Vector3 b) {
-            return Vector3.Distance(a, b) < 1e-4f;
+            return (a - b).magnitude < 1e-4f;
         }
 
         [Fact]
@@ -50,7 +50,7 @@ namespace Tests.Components {
             bent.Cyclic = true;
             bent.MakeDirty();
             bent.CalculateSpline();
-            Assert.Equal(30f + Vector3.Distance(new Vector3(10, 20, 0), Vector3.zero), bent.FullLength, 3);
+            Assert.Equal(30f + new Vector3(10, 20, 0).magnitude, bent.FullLength, 3);
             Assert.True(Near(Vector3.zero, bent.Evaluate(bent.FullLength)));
         }
 

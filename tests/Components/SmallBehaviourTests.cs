@@ -27,11 +27,11 @@ namespace Tests.Components {
         [Fact]
         public void ScrollersMoveTheTextureOffset() {
             GameObject own = new GameObject("own");
-            Material original = new Material((Shader)null);
+            Material original = new Material();
             own.AddComponent<MeshRenderer>().sharedMaterial = original;
             own.AddComponent<UVScroller>().scrollSpeed = new Vector2(0.5f, 0);
             GameObject shared = new GameObject("shared");
-            Material material = new Material((Shader)null);
+            Material material = new Material();
             shared.AddComponent<MeshRenderer>().sharedMaterial = material;
             shared.AddComponent<ScrollingResourceQuad>().scrollSpeed = new Vector2(0, 0.25f);
 
@@ -132,12 +132,12 @@ namespace Tests.Components {
             UIElement wide = Add<UIElement>("wide");
             wide.transform.SetParent(layout.transform, false);
             wide.Size = new Vector2(200, 100);
-            wide.LocalPosition = new Vector2(30, 40);
+            wide.transform.localPosition = new Vector3(30, 40, 5);
 
             layout.SetSizeAndDoLayout(new Vector2(500, 300));
 
             Assert.Equal(new Vector2(600, 300), wide.Size);
-            Assert.Equal(Vector2.zero, wide.LocalPosition);
+            Assert.True(wide.transform.localPosition == new Vector3(0, 0, 5));
         }
     }
 }

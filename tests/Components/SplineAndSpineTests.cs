@@ -40,12 +40,13 @@ namespace Tests.Components {
             int number = Mathf.CeilToInt(spline.RealLength / 5);
             Vector3[] vertices = filter.sharedMesh.vertices;
             Assert.Equal(4 * number, vertices.Length);
+            Assert.True(vertices[2] - vertices[0] == new Vector3(2, 2, 0));
             float step = spline.FullLength / number;
             for (int i = 0; i < number; i++) {
                 Vector3 centre = (vertices[4 * i] + vertices[4 * i + 2]) * 0.5f;
-                Assert.True(Vector3.Distance(spline.Evaluate(spline.FullLength - i * step), centre) < 1e-3f);
+                Assert.True((spline.Evaluate(spline.FullLength - i * step) - centre).magnitude < 1e-3f);
             }
-            Assert.True(Vector3.Distance(spline.Evaluate(spline.FullLength - 2 * step), actor.position) < 1e-3f);
+            Assert.True((spline.Evaluate(spline.FullLength - 2 * step) - actor.position).magnitude < 1e-3f);
         }
 
         [Fact]
@@ -102,6 +103,7 @@ namespace Tests.Components {
             Set(instantiator, "animationChoices", new List<string> { "wave", "jump" });
             Set(instantiator, "loop", true);
             o.SetActive(true);
+            Assert.Equal(1, o.transform.childCount);
 
             SkeletonAnimation spine = instantiator.GetInstance<SkeletonAnimation>();
             Assert.Same(o.transform, spine.transform.parent);

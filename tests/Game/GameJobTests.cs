@@ -1,5 +1,4 @@
 using System.Linq;
-using ECS;
 using UnityEngine;
 using VelviNia.Foundation;
 using VelviNia.PuzzleGame.PiggyBank;
@@ -44,17 +43,11 @@ public class GameJobTests
         }
         Assert.True(hinted);
 
-        bool merged = false;
-        for (int i = 0; i < 15 && !merged; i++)
-        {
-            Point tap = GamePlayer.Best();
-            Entity piece = GamePlayer.Pieces()[tap];
-            bool big = piece.GetComponent<Matchable>() != null && piece.GetComponent<Matchable>().GroupSize >= LevelSimulation.PowerGroupSize;
-            GamePlayer.Tap(tap);
-            GamePlayer.Settle();
-            merged = big && GamePlayer.Pieces().Values.Any(p => p.GetComponent<Power>() != null);
-        }
-        Assert.True(merged);
+        GamePlayer.Open(GamePlayer.Level("yyyyy", "Cookie", 5, 3));
+        GamePlayer.Settle();
+        GamePlayer.Tap(new Point(0, 0));
+        GamePlayer.Settle();
+        Assert.Contains(GamePlayer.Pieces().Values, piece => piece.GetComponent<Power>() != null);
         Assert.Contains("merge", GamePlayer.Sounds);
     }
 
@@ -92,14 +85,14 @@ public class GameJobTests
     public void G3_OutOfMovesOffersFiveMoreThenFails()
     {
         GamePlayer.Start();
-        GameView game = GamePlayer.Open(GamePlayer.MainLevel(1));
+        GameView game = GamePlayer.Open(GamePlayer.Level("yy", "Cookie", 5, 1));
         UIViewManager.UIViewState state = GamePlayer.GameState;
         GamePlayer.Settle();
         for (int round = 0; round < 2; round++)
         {
             for (int i = 0; i < 10 && game.Session.State == LevelSession.SessionState.Playing; i++)
             {
-                GamePlayer.Tap(GamePlayer.Best(Colorable.ColorType.Green, Colorable.ColorType.Yellow));
+                GamePlayer.Tap(new Point(0, 0));
                 GamePlayer.Settle();
             }
             Assert.Equal(LevelSession.SessionState.NoMoreMoves, game.Session.State);

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using ECS;
 using UnityEngine;
 using Xunit;
@@ -28,10 +29,12 @@ internal static class GamePlayer
     }
 
     /// <summary>
-    /// Boots the game, which opens the first level.
+    /// Boots the game, which opens the first level. The game views of earlier boots, which the
+    /// engine's reset destroyed without closing them, are unhooked from the foreground first.
     /// </summary>
     public static GameView Start()
     {
+        typeof(ActivityManager).GetField("onResumeEvent", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         ViewTestHost.Boot();
         Sounds.Clear();
         return Game;
@@ -52,6 +55,24 @@ internal static class GamePlayer
     public static LevelProxy MainLevel(int index)
     {
         return Resources.Load<VelviNia.PuzzleGame.MainLevels.MainLevelDatabase>("Levels/MainLevelDatabase").GetLevel(index);
+    }
+
+    /// <summary>
+    /// A one-row level of the pieces ('P' power, 'y' yellow cookie) refilled with yellow cookies,
+    /// with one goal of red pieces of the id.
+    /// </summary>
+    public static LevelProxy Level(string pieces, string goalId, int goalAmount, int moves)
+    {
+        Level level = new Level();
+        level.cells = new[] { new string('#', pieces.Length) };
+        level.pieceKeys = new List<Level.PieceKey> {
+            new Level.PieceKey { key = "P", id = "Power" },
+            new Level.PieceKey { key = "y", id = "Cookie", color = Colorable.ColorType.Yellow } };
+        level.layers.Add(new Level.Layer { rows = new[] { pieces } });
+        level.spawnColors.Add(Colorable.ColorType.Yellow);
+        level.collectGoals.Add(new Level.CollectGoal { id = goalId, color = Colorable.ColorType.Red, amount = goalAmount });
+        level.moves = moves;
+        return new LevelProxy(null, 1, level, LevelDifficulty.Normal);
     }
 
     public static void Tap(Point p)

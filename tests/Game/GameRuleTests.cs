@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using VelviNia.Foundation;
@@ -11,23 +10,6 @@ using Xunit;
 [Collection("Engine")]
 public class GameRuleTests
 {
-    /// <summary>
-    /// A one-row level of the pieces ('P' power, 'y' yellow cookie) refilled with yellow cookies.
-    /// </summary>
-    private static LevelProxy Level(string pieces, string goalId, int goalAmount, int moves)
-    {
-        Level level = ScriptableObject.CreateInstance<Level>();
-        level.cells = new[] { new string('#', pieces.Length) };
-        level.pieceKeys = new List<Level.PieceKey> {
-            new Level.PieceKey { key = "P", id = "Power" },
-            new Level.PieceKey { key = "y", id = "Cookie", color = Colorable.ColorType.Yellow } };
-        level.layers.Add(new Level.Layer { rows = new[] { pieces } });
-        level.spawnColors.Add(Colorable.ColorType.Yellow);
-        level.collectGoals.Add(new Level.CollectGoal { id = goalId, color = Colorable.ColorType.Red, amount = goalAmount });
-        level.moves = moves;
-        return new LevelProxy(null, 1, level, LevelDifficulty.Normal);
-    }
-
     private static UIViewManager.UIViewState TapOnce(LevelProxy level)
     {
         GamePlayer.Start();
@@ -44,11 +26,11 @@ public class GameRuleTests
     [Fact]
     public void GoalWinsOverNoMatchWhichFailsBeforeNoMoves()
     {
-        TapOnce(Level("P", "Power", 1, 1));
+        TapOnce(GamePlayer.Level("P", "Power", 1, 1));
         Assert.Equal(LevelSession.SessionState.GoalReached, GamePlayer.Game.Session.State);
         GamePlayer.Wait(() => GamePlayer.IsOpen<BlastLogoView>());
 
-        UIViewManager.UIViewState lost = TapOnce(Level("P", "Cookie", 5, 1));
+        UIViewManager.UIViewState lost = TapOnce(GamePlayer.Level("P", "Cookie", 5, 1));
         Assert.Equal(LevelSession.SessionState.NoPossibleMoves, GamePlayer.Game.Session.State);
         GamePlayer.Wait(() => lost.IsClosed);
         Assert.True(lost.ClosingResult == LevelSession.SessionState.Failed);
@@ -58,7 +40,7 @@ public class GameRuleTests
     public void InputIsUnboundAfterAWin()
     {
         GamePlayer.Start();
-        GameView game = GamePlayer.Open(Level("P", "Power", 1, 3));
+        GameView game = GamePlayer.Open(GamePlayer.Level("P", "Power", 1, 3));
         GamePlayer.Settle();
         GamePlayer.Tap(new Point(0, 0));
         GamePlayer.Settle();
@@ -78,7 +60,7 @@ public class GameRuleTests
         HotStreakManager manager = ManagerRepository.Get<HotStreakManager>();
         ((HotStreakConfig)typeof(HotStreakManager).GetField("config", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager)).Type = "ExtraMoves";
         PlayerPrefs.SetInt("HotStreakProgress", 3);
-        GameView game = GamePlayer.Open(Level("yy", "Cookie", 5, 1));
+        GameView game = GamePlayer.Open(GamePlayer.Level("yy", "Cookie", 5, 1));
         GamePlayer.Settle();
         Assert.Equal(3, game.HotStreakLifeSaverUI.LifeSaverMoves);
 

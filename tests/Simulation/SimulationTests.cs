@@ -17,7 +17,7 @@ namespace Tests.Simulation
         public static LevelSimulation Load(string[] pieces, string[] goo = null, bool settle = true, params Level.CollectGoal[] goals)
         {
             EngineLoop.Reset();
-            Level level = ScriptableObject.CreateInstance<Level>();
+            Level level = new Level();
             level.cells = pieces.Select(r => new string('#', r.Length)).ToArray();
             level.pieceKeys = new List<Level.PieceKey> {
                 Key("r", "Cookie", Colorable.ColorType.Red), Key("g", "Cookie", Colorable.ColorType.Green),
@@ -122,31 +122,23 @@ namespace Tests.Simulation
         }
 
         [Fact]
-        public void ClearedPiecesCountDownTheirGoalAndScorePoints()
+        public void ClearedPiecesCountDownTheirGoalsAndScorePointsUntilEveryGoalIsComplete()
         {
-            LevelSimulation sim = Board.Load(new[] { "rrg" }, null, true,
-                new Level.CollectGoal { id = "Cookie", color = Colorable.ColorType.Red, amount = 3 });
+            LevelSimulation sim = Board.Load(new[] { "rrgg" }, null, true,
+                new Level.CollectGoal { id = "Cookie", color = Colorable.ColorType.Red, amount = 2 },
+                new Level.CollectGoal { id = "Cookie", color = Colorable.ColorType.Green, amount = 2 });
             List<string> collected = new List<string>();
             sim.World.Entities.Select(e => e.GetComponent<CollectGoal>()).First(g => g != null).GoalCollected += (goal, piece) =>
                 collected.Add(goal.AmountLeft + " " + (piece.GetComponent<Renderable>().Transform != null && piece.World.Entities.Contains(piece)));
             int goalPieces = 0;
             sim.CollectGoalCollected += () => goalPieces++;
             List<string> points = new List<string>();
-            sim.Scoring.PointsScored += (p, n, merge) => points.Add(p + " " + n + " " + merge);
+            sim.Scoring.PointsScored += (p, n, merge) => points.Add(p.X + "," + p.Y + " " + n + " " + merge);
 
             Board.Tap(sim, 0, 0);
-            Assert.Equal(new[] { "2 True", "1 True" }, collected);
+            Assert.Equal(new[] { "1 True", "0 True" }, collected);
             Assert.Equal(2, goalPieces);
-            Assert.Equal(new[] { "(0, 0) 20 False" }, points);
-        }
-
-        [Fact]
-        public void GoalsAreCompleteWhenEveryGoalIs()
-        {
-            LevelSimulation sim = Board.Load(new[] { "rrgg" }, null, true,
-                new Level.CollectGoal { id = "Cookie", color = Colorable.ColorType.Red, amount = 2 },
-                new Level.CollectGoal { id = "Cookie", color = Colorable.ColorType.Green, amount = 2 });
-            Board.Tap(sim, 0, 0);
+            Assert.Equal(new[] { "0,0 20 False" }, points);
             Board.Settle(sim);
             Assert.False(sim.IsGoalComplete);
             Board.Tap(sim, 3, 0);
@@ -215,10 +207,10 @@ namespace Tests.Simulation
             LevelSimulation sim = Board.Load(new[] { "D", "r", "r" });
             List<string> collected = new List<string>();
             sim.World.GetSystem<CollectSlotCollectSystem>().EntityCollected += e =>
-                collected.Add(e.GetComponent<Identifiable>().Id + " " + e.GetComponent<BoardPosition>().Position);
+                collected.Add(e.GetComponent<Identifiable>().Id + " " + e.GetComponent<BoardPosition>().Position.Y);
             Board.Tap(sim, 0, 0);
             Board.Settle(sim);
-            Assert.Equal(new[] { "BonusDrop (0, 0)" }, collected);
+            Assert.Equal(new[] { "BonusDrop 0" }, collected);
             Assert.Equal(new[] { "y", "y", "y" }, Board.Rows(sim, 1, 3));
         }
 

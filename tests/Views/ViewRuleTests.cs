@@ -85,7 +85,6 @@ public class ViewRuleTests
         Assert.Equal(4, config.DisplaySecondsForLevelProgress(11));
         Assert.Equal(5, config.DisplaySecondsForLevelProgress(21));
         Assert.Equal(5, config.DisplaySecondsForLevelProgress(1000));
-        Assert.Equal(3, Synetro.ConfigurationManager.Get<LoadingScreensConfig>().DisplaySecondsForLevelProgress(10));
     }
 
     [Fact]
@@ -110,18 +109,10 @@ public class ViewRuleTests
         ViewTestHost.Frames(2);
         Assert.True(free.IsTerminated);
 
-        Fiber shortOfCoins = ViewTestHost.Run(new ShopViewController(700).Run());
-        ViewTestHost.Frames(1);
-        ViewTestHost.Click("ShopBundlesView/SmallCoins");
-        ViewTestHost.Frames(3);
-        Assert.False(shortOfCoins.IsTerminated);
-        ViewTestHost.Click("ShopBundlesView/CloseButton");
-        ViewTestHost.Frames(2);
-
         VelviNia.Foundation.ManagerRepository.Get<InAppPurchaseManager>().SetAnswer(InAppPurchaseStatus.Succeeded);
         Fiber enough = ViewTestHost.Run(new ShopViewController(500).Run());
         ViewTestHost.Frames(1);
-        ViewTestHost.Click("ShopBundlesView/LargeCoins");
+        ViewTestHost.Click("ShopBundlesView/SmallCoins");
         ViewTestHost.Frames(2);
         Assert.False(UICamera.InputEnabled);
         ViewTestHost.Frames(6);

@@ -16,10 +16,6 @@ namespace UnityEngine
             this.keys = keys;
         }
 
-        public AnimationCurve()
-        {
-        }
-
         public Keyframe[] keys
         {
             get { return keyList.ToArray(); }

@@ -11,23 +11,13 @@ namespace UnityEngine
         public static readonly float Epsilon = float.Epsilon;
 
         public static float Sin(float f) { return (float)Math.Sin(f); }
-        public static float Cos(float f) { return (float)Math.Cos(f); }
         public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
-        public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
-        public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
 
         public static float Abs(float f) { return Math.Abs(f); }
-        public static int Abs(int value) { return Math.Abs(value); }
-        public static float Min(float a, float b) { return a < b ? a : b; }
         public static int Min(int a, int b) { return a < b ? a : b; }
-        public static float Max(float a, float b) { return a > b ? a : b; }
         public static int Max(int a, int b) { return a > b ? a : b; }
 
-        /// <summary>1 when f is zero or positive, -1 when negative.</summary>
-        public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
-
         public static float Floor(float f) { return (float)Math.Floor(f); }
-        public static float Ceil(float f) { return (float)Math.Ceiling(f); }
         public static int FloorToInt(float f) { return (int)Math.Floor(f); }
         public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
 
@@ -54,11 +44,6 @@ namespace UnityEngine
             return a + (b - a) * Clamp01(t);
         }
 
-        public static float LerpUnclamped(float a, float b, float t)
-        {
-            return a + (b - a) * t;
-        }
-
         /// <summary>Where value lies between a and b, clamped to 0..1; 0 when a equals b.</summary>
         public static float InverseLerp(float a, float b, float value)
         {
@@ -69,11 +54,6 @@ namespace UnityEngine
         public static float Repeat(float t, float length)
         {
             return Clamp(t - Floor(t / length) * length, 0f, length);
-        }
-
-        public static bool Approximately(float a, float b)
-        {
-            return Abs(b - a) < Max(1E-06f * Max(Abs(a), Abs(b)), Epsilon * 8f);
         }
     }
 }

@@ -78,11 +78,6 @@ namespace UnityEngine
             return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
         }
 
-        public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-        {
-            return SlerpUnclamped(a, b, Mathf.Clamp01(t));
-        }
-
         /// <summary>Spherical interpolation along the shorter arc.</summary>
         public static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
         {

@@ -4,12 +4,7 @@ namespace UnityEngine
     /// <summary>The engine's shared random generator, backed by System.Random.</summary>
     public static class Random
     {
-        private static System.Random generator = new System.Random();
-
-        public static void InitState(int seed)
-        {
-            generator = new System.Random(seed);
-        }
+        private static readonly System.Random generator = new System.Random();
 
         /// <summary>A number from 0 to 1, both included.</summary>
         public static float value { get { return (float)(generator.Next(0x1000001) / (double)0x1000000); } }

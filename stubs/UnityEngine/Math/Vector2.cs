@@ -1,6 +1,5 @@
 // Stand-in of the Unity engine's Vector2.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -65,9 +64,7 @@ namespace UnityEngine
 
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
         public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-        public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
         public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
-        public static Vector2 operator *(float d, Vector2 a) { return new Vector2(a.x * d, a.y * d); }
         public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
 
         /// <summary>Approximate equality, as the engine compares vectors.</summary>
@@ -79,10 +76,5 @@ namespace UnityEngine
 
         public override bool Equals(object other) { return other is Vector2 && x.Equals(((Vector2)other).x) && y.Equals(((Vector2)other).y); }
         public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2); }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2})", x, y);
-        }
     }
 }

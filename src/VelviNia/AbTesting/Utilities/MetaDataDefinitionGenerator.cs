@@ -23,24 +23,10 @@ namespace VelviNia.AbTesting.Utilities
                     continue;
                 }
                 var description = (DescriptionAttribute)Attribute.GetCustomAttribute(property, typeof(DescriptionAttribute));
-                entries.Add(json.Key + ":" + TypeName(property.PropertyType) + ":" + (description != null ? description.Description : ""));
+                entries.Add(json.Key + ":" + property.PropertyType.Name + ":" + (description != null ? description.Description : ""));
             }
             entries.Sort(string.CompareOrdinal);
             return string.Join(";", entries.ToArray());
-        }
-
-        private static string TypeName(Type type)
-        {
-            if (!type.IsGenericType)
-            {
-                return type.Name;
-            }
-            var arguments = new List<string>();
-            foreach (Type argument in type.GetGenericArguments())
-            {
-                arguments.Add(TypeName(argument));
-            }
-            return type.Name + "<" + string.Join(",", arguments.ToArray()) + ">";
         }
     }
 }

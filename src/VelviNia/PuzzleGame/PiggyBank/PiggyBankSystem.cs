@@ -11,7 +11,7 @@ namespace VelviNia.PuzzleGame.PiggyBank
     public class PiggyBankSystem
     {
         public const int Capacity = 500;
-        public const string CoinsKey = "piggyBank.coins";
+        private const string CoinsKey = "piggyBank.coins";
 
         public PiggyBankSystem()
         {
