@@ -1,5 +1,5 @@
 // Stand-in of the Spine runtime's AnimationState: animations set or queued on tracks, advanced by
-// Update, with the events keyed on an animation raised when its time passes them.
+// Update, with the events keyed on an animation raised as its time passes them.
 using System;
 using System.Collections.Generic;
 
@@ -18,9 +18,8 @@ namespace Spine {
 	}
 
 	public class TrackEntry {
-		internal TrackEntry next;
-		internal float lastTime = -1f;
 		internal float delay;
+		internal bool started;
 
 		public AnimationData Animation;
 		public bool loop;
@@ -32,15 +31,41 @@ namespace Spine {
 
 		public event EventDelegate Event;
 
-		internal void OnEvent(AnimationState state, int index, Event e) {
-			if (Event != null) {
-				Event(state, index, e);
+		/// <summary>
+		/// Moves the entry's time on by delta and raises the events keyed in the stretch of the
+		/// animation it passed: wrapping round for a looping one, held at the end for another.
+		/// </summary>
+		internal void Advance(AnimationState state, int trackIndex, float delta) {
+			float from = started ? time : -1f;
+			started = true;
+			time += delta;
+			float duration = Animation.duration;
+			if (loop && duration > 0f) {
+				float laps = (float)Math.Floor(Math.Max(from, 0f) / duration);
+				float end = time - laps * duration;
+				from -= laps * duration;
+				while (end > duration) {
+					Raise(state, trackIndex, from, duration);
+					from = -1f;
+					end -= duration;
+				}
+				Raise(state, trackIndex, from, end);
+			} else {
+				Raise(state, trackIndex, from, Math.Min(time, endTime));
+			}
+		}
+
+		private void Raise(AnimationState state, int trackIndex, float from, float to) {
+			foreach (Event e in Animation.events) {
+				if (e.time > from && e.time <= to && Event != null) {
+					Event(state, trackIndex, e);
+				}
 			}
 		}
 	}
 
 	public class AnimationState {
-		private readonly List<TrackEntry> tracks = new List<TrackEntry>();
+		private readonly List<List<TrackEntry>> tracks = new List<List<TrackEntry>>();
 
 		public AnimationState(AnimationStateData data) {
 			Data = data;
@@ -50,101 +75,61 @@ namespace Spine {
 
 		/// <summary>The entry playing on the track, or null.</summary>
 		public TrackEntry GetCurrent(int trackIndex) {
-			return trackIndex < tracks.Count ? tracks[trackIndex] : null;
+			return trackIndex < tracks.Count && tracks[trackIndex].Count > 0 ? tracks[trackIndex][0] : null;
 		}
 
 		/// <summary>Replaces what plays on the track and drops what was queued there.</summary>
 		public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop) {
-			TrackEntry entry = NewEntry(animationName, loop);
-			Expand(trackIndex);
-			tracks[trackIndex] = entry;
-			return entry;
+			List<TrackEntry> track = Track(trackIndex);
+			track.Clear();
+			track.Add(NewEntry(animationName, loop));
+			return track[0];
 		}
 
 		/// <summary>
-		/// Queues the animation after the last one on the track. A delay of zero or less starts it one
-		/// mix before the previous one ends; with nothing on the track it starts at once.
+		/// Queues the animation after the last one on the track, to start delay seconds after that
+		/// one starts; a delay of zero or less counts back from one mix before its end. With nothing
+		/// on the track it starts at once.
 		/// </summary>
 		public TrackEntry AddAnimation(int trackIndex, string animationName, bool loop, float delay) {
+			List<TrackEntry> track = Track(trackIndex);
 			TrackEntry entry = NewEntry(animationName, loop);
-			Expand(trackIndex);
-			TrackEntry last = tracks[trackIndex];
-			if (last == null) {
-				tracks[trackIndex] = entry;
-				return entry;
-			}
-			while (last.next != null) {
-				last = last.next;
-			}
-			last.next = entry;
-			if (delay <= 0f) {
-				delay += last.endTime - Data.DefaultMix;
+			if (track.Count > 0 && delay <= 0f) {
+				delay += track[track.Count - 1].endTime - Data.DefaultMix;
 			}
 			entry.delay = delay;
+			track.Add(entry);
 			return entry;
 		}
 
 		public void ClearTrack(int trackIndex) {
-			if (trackIndex < tracks.Count) {
-				tracks[trackIndex] = null;
-			}
+			Track(trackIndex).Clear();
 		}
 
 		/// <summary>
-		/// Advances every track; a queued entry takes over once its delay has passed, and an ended
-		/// animation that does not loop leaves its track.
+		/// Advances every track's entry; the next queued one takes over, with the time left over,
+		/// once the current one has played for its delay. An ended entry that does not loop stays.
 		/// </summary>
 		public void Update(float delta) {
 			for (int i = 0; i < tracks.Count; i++) {
-				TrackEntry current = tracks[i];
-				if (current == null) {
+				List<TrackEntry> track = tracks[i];
+				if (track.Count == 0) {
 					continue;
 				}
-				current.time += delta * current.timeScale;
-				TrackEntry next = current.next;
-				if (next != null) {
-					next.time = current.lastTime - next.delay;
-					if (next.time >= 0f) {
-						tracks[i] = next;
-					}
-				} else if (!current.loop && current.lastTime >= current.endTime) {
-					tracks[i] = null;
+				track[0].Advance(this, i, delta * track[0].timeScale);
+				while (track.Count > 1 && track[0].time >= track[1].delay) {
+					float over = track[0].time - track[1].delay;
+					track.RemoveAt(0);
+					track[0].Advance(this, i, over);
 				}
 			}
 		}
 
-		/// <summary>Raises the events keyed after each track's last applied time, up to its time.</summary>
-		internal void Apply() {
-			for (int i = 0; i < tracks.Count; i++) {
-				TrackEntry current = tracks[i];
-				if (current == null) {
-					continue;
-				}
-				float lastTime = current.lastTime;
-				float time = current.time;
-				float duration = current.Animation.duration;
-				if (current.loop && duration > 0f) {
-					if (lastTime >= 0f && Math.Floor(lastTime / duration) < Math.Floor(time / duration)) {
-						RaiseEvents(current, i, lastTime % duration, float.MaxValue);
-						lastTime = -1f;
-					} else if (lastTime >= 0f) {
-						lastTime %= duration;
-					}
-					time %= duration;
-				} else if (time > current.endTime) {
-					time = current.endTime;
-				}
-				RaiseEvents(current, i, lastTime, time);
-				current.lastTime = current.time;
+		private List<TrackEntry> Track(int trackIndex) {
+			while (tracks.Count <= trackIndex) {
+				tracks.Add(new List<TrackEntry>());
 			}
-		}
-
-		private void RaiseEvents(TrackEntry entry, int trackIndex, float from, float to) {
-			foreach (Event e in entry.Animation.events) {
-				if (e.time > from && e.time <= to) {
-					entry.OnEvent(this, trackIndex, e);
-				}
-			}
+			return tracks[trackIndex];
 		}
 
 		private TrackEntry NewEntry(string animationName, bool loop) {
@@ -157,12 +142,6 @@ namespace Spine {
 			entry.loop = loop;
 			entry.endTime = animation.duration;
 			return entry;
-		}
-
-		private void Expand(int trackIndex) {
-			while (tracks.Count <= trackIndex) {
-				tracks.Add(null);
-			}
 		}
 	}
 }

@@ -72,7 +72,6 @@ public class SkeletonAnimation : MonoBehaviour, ISkeletonAnimation {
 
 	public void Update(float deltaTime) {
 		state.Update(deltaTime * timeScale);
-		state.Apply();
 		if (UpdateLocal != null) {
 			UpdateLocal(this);
 		}
