@@ -125,9 +125,14 @@ public static partial class Host
         Console.WriteLine("shop: controller ended");
     }
 
-    [Command("prefs", "prefs <key> <int>: sets a saved int (Coins, UserIsVip, HotStreakProgress, MapUnlockedFeature...)")]
+    [Command("prefs", "prefs <key> <int>: sets a saved int of the game's state (HotStreakProgress, MapUnlockedFeature...)")]
     private static void Prefs(string[] args)
     {
+        if (args[0] == "Coins" || args[0] == "UserIsVip")
+        {
+            Console.WriteLine("prefs: " + args[0] + " comes only from the app store, which answers unpaid");
+            return;
+        }
         PlayerPrefs.SetInt(args[0], int.Parse(args[1]));
         Console.WriteLine("prefs " + args[0] + " = " + PlayerPrefs.GetInt(args[0]));
     }
