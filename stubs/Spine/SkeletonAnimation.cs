@@ -4,7 +4,7 @@ using Spine;
 using Spine.Unity;
 using UnityEngine;
 
-public class SkeletonAnimation : MonoBehaviour, ISkeletonAnimation {
+public class SkeletonAnimation : MonoBehaviour, ISkeletonAnimation, IAnimationStateComponent {
 	public SkeletonData skeletonData;
 	public string animationName;
 	public bool loop;
