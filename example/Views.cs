@@ -125,7 +125,7 @@ public static partial class Host
         Console.WriteLine("shop: controller ended");
     }
 
-    [Command("prefs", "prefs <key> <int>: sets a saved int of the game's state (HotStreakProgress, MapUnlockedFeature...)")]
+    [Command("prefs", "prefs <key> <int>: sets a saved int of the game's state (HotStreakProgress)")]
     private static void Prefs(string[] args)
     {
         if (args[0] == "Coins" || args[0] == "UserIsVip")
