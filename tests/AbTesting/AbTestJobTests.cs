@@ -16,7 +16,7 @@ using Xunit;
 /// stand-in from a data file.
 /// </summary>
 [Collection("Engine")]
-public class AbTestJobTests
+public class AbTestJobTests : IDisposable
 {
     private const string ScheduledFeatures = "/game/v2/scheduled-features/get";
     private const string AssetBundles = "/game/v1/asset-bundles/get";
@@ -32,6 +32,11 @@ public class AbTestJobTests
         EngineLoop.Reset();
         EngineLoop.SettingsFolder = folder;
         CloudClient.DataFile = Path.Combine(folder, "cloud.json");
+    }
+
+    public void Dispose()
+    {
+        Directory.Delete(folder, true);
     }
 
     private static Hashtable Test(string id, string hash, bool control, bool enabled = true, int version = 1)

@@ -131,5 +131,6 @@ public class AbTestStateHandlerTests
         Assert.Equal(new List<string> { "b" }, loaded.GetActiveTests().ConvertAll(t => t.Id));
         Assert.Equal(new List<string> { "c" }, loaded.GetReceivedTests().ConvertAll(t => t.Id));
         Assert.Equal(new List<string> { "/y" }, loaded.GetReceivedAbServerTests().ConvertAll(t => t.EndPointUrl));
+        Directory.Delete(folder, true);
     }
 }
