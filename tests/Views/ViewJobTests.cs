@@ -178,6 +178,7 @@ public class ViewJobTests
         Assert.Equal("moreOffersButtonClicked", ManagerRepository.Get<AnalyticsCollector>().Events.FindLast(e => true).Name);
         ViewTestHost.Click("ShopBundlesView/VipButton");
         Assert.NotNull(EngineLoop.Find("VipProgramNotSubscriberView"));
+        Directory.Delete(folder, true);
     }
 
     [Fact]
