@@ -20,6 +20,7 @@ public class GameJobTests
         ViewTestHost.Frames(15);
         Assert.False(game.intro.IsRunning);
         GamePlayer.Settle();
+        Assert.Contains(game.BoardRoot.GetComponentsInChildren<SpreadableMesh>(), goo => goo.GetComponent<MeshFilter>().sharedMesh.vertices.Length > 0);
 
         Point group = GamePlayer.Best();
         GamePlayer.Tap(group);
@@ -49,6 +50,17 @@ public class GameJobTests
         GamePlayer.Settle();
         Assert.Contains(GamePlayer.Pieces().Values, piece => piece.GetComponent<Power>() != null);
         Assert.Contains("merge", GamePlayer.Sounds);
+
+        game = GamePlayer.Open(GamePlayer.Level("ybyb", "Cookie", 5, 3));
+        bool flying = false;
+        for (int i = 0; i < 300; i++)
+        {
+            ViewTestHost.Frames(1);
+            flying |= GamePlayer.Pieces().Any(p => p.Value.GetComponent<Matchable>().GroupSize == 2)
+                && GamePlayer.Pieces().Any(p => Mathf.Abs(p.Value.GetComponent<Renderable>().Transform.position.x - game.Simulation.WorldPositionFromLocation(p.Key).x) > 0.01f);
+        }
+        Assert.True(flying);
+        Assert.All(GamePlayer.Pieces(), p => Assert.Equal(game.Simulation.WorldPositionFromLocation(p.Key).x, p.Value.GetComponent<Renderable>().Transform.position.x, 2));
     }
 
     [Fact]

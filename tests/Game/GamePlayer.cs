@@ -58,7 +58,7 @@ internal static class GamePlayer
     }
 
     /// <summary>
-    /// A one-row level of the pieces ('P' power, 'y' yellow cookie) refilled with yellow cookies,
+    /// A one-row level of the pieces ('P' power, 'y' yellow and 'b' blue cookie) refilled with yellow cookies,
     /// with one goal of red pieces of the id.
     /// </summary>
     public static LevelProxy Level(string pieces, string goalId, int goalAmount, int moves)
@@ -67,7 +67,8 @@ internal static class GamePlayer
         level.cells = new[] { new string('#', pieces.Length) };
         level.pieceKeys = new List<Level.PieceKey> {
             new Level.PieceKey { key = "P", id = "Power" },
-            new Level.PieceKey { key = "y", id = "Cookie", color = Colorable.ColorType.Yellow } };
+            new Level.PieceKey { key = "y", id = "Cookie", color = Colorable.ColorType.Yellow },
+            new Level.PieceKey { key = "b", id = "Cookie", color = Colorable.ColorType.Blue } };
         level.layers.Add(new Level.Layer { rows = new[] { pieces } });
         level.spawnColors.Add(Colorable.ColorType.Yellow);
         level.collectGoals.Add(new Level.CollectGoal { id = goalId, color = Colorable.ColorType.Red, amount = goalAmount });
