@@ -111,7 +111,7 @@ public static partial class Host
         return string.Join("+", parts);
     }
 
-    [Command("tap", "tap <x> <y>: taps the board's cell (0 0 is bottom left), then runs a frame")]
+    [Command("tap", "tap <x> <y>: once the board is still (the game takes no tap while it runs), taps the board's cell (0 0 is bottom left): presses and releases, a frame each")]
     private static void Tap(string[] args)
     {
         GameView view = FindGameView();
@@ -119,6 +119,10 @@ public static partial class Host
         {
             Console.WriteLine("no game view open");
             return;
+        }
+        for (int i = 0; i < 30 / FrameTime && view.Simulation.IsRunning; i++)
+        {
+            Frames(1);
         }
         Point p = new Point(int.Parse(args[0]), int.Parse(args[1]));
         Camera camera = view.ViewCamera;
@@ -128,6 +132,7 @@ public static partial class Host
         EngineLoop.SetMouse(screen, true);
         Frames(1);
         EngineLoop.SetMouse(screen, false);
+        Frames(1);
         Console.WriteLine("tapped " + p.X + " " + p.Y);
     }
 

@@ -7,8 +7,7 @@ public class Colorable : Component<Colorable>
 		Red,
 		Green,
 		Blue,
-		Yellow,
-		Purple
+		Yellow
 	}
 
 	public ColorType Color { get; set; }

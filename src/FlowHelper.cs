@@ -5,6 +5,5 @@ public static class FlowHelper
     /// </summary>
     public enum PostLevelAction
     {
-        None
     }
 }

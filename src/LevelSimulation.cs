@@ -228,6 +228,9 @@ public class LevelSimulation
 		if (!ComputeGroups())
 			NoPossibleMatches = !shuffleSystem.Shuffle(random, ComputeGroups, ShuffleTries);
 		settlePending = false;
+		// A board loaded with no move is told as a settled move is, so the level fails.
+		if (!IsRunning && NoPossibleMatches && IsRunningChanged != null)
+			IsRunningChanged();
 		SetRunning(false);
 	}
 

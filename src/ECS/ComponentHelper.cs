@@ -38,7 +38,7 @@ namespace ECS
 		{
 			global::System.Type type = typeof(ComponentHelper).Assembly.GetType(name, true);
 			IComponent component = (IComponent)global::System.Activator.CreateInstance(type);
-			EntitySerializer.HashtableToObject(component, EntityMiniJSONExtensions.hashtableFromJson(json), false);
+			EntitySerializer.HashtableToObject(component, MiniJsonExtensions.hashtableFromJson(json), false);
 			index = GetId(type);
 			return component;
 		}

@@ -44,7 +44,7 @@ namespace Spine {
 				float laps = (float)Math.Floor(Math.Max(from, 0f) / duration);
 				float end = time - laps * duration;
 				from -= laps * duration;
-				while (end > duration) {
+				while (end >= duration) {
 					Raise(state, trackIndex, from, duration);
 					from = -1f;
 					end -= duration;

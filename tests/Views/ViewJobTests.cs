@@ -133,21 +133,21 @@ public class ViewJobTests
     }
 
     [Fact]
-    public void S7_HotStreakProgressShowsTheBoostersStreakAndPlaysTheTierAndTimer()
+    public void S7_HotStreakProgressShowsTheMovesStreakAndPlaysTheTierAndTimer()
     {
         PlayerPrefs.SetInt("HotStreakProgress", 3);
         UIViewManager.UIViewStateGeneric<CCBHotStreakProgressView> state;
         Show(out state);
-        Assert.Equal("Complete levels without losing any lives and earn an extra boost!", EngineLoop.Find("CCBHotStreakProgressView/Description").GetComponent<UILabel>().text);
-        Assert.Equal("Jug_Filling_3", EngineLoop.Find("CCBHotStreakProgressView/NormalPresent/Jug").GetComponent<SkeletonAnimation>().AnimationName);
-        Assert.True(EngineLoop.Find("CCBHotStreakProgressView/NormalPresent/Smoke").activeSelf);
-        Assert.False(EngineLoop.Find("CCBHotStreakProgressView/MovesPresent").activeSelf);
+        Assert.Equal("Complete levels without losing any lives and earn extra moves!", EngineLoop.Find("CCBHotStreakProgressView/Description").GetComponent<UILabel>().text);
+        Assert.Equal("Jug_Filling_3", EngineLoop.Find("CCBHotStreakProgressView/MovesPresent/Jug").GetComponent<SkeletonAnimation>().AnimationName);
+        Assert.False(EngineLoop.Find("CCBHotStreakProgressView/NormalPresent").activeSelf);
+        Assert.Equal("+5", EngineLoop.Find("CCBHotStreakProgressView/MovesPresent/Tier2/Moves").GetComponent<UILabel>().text);
         ViewTestHost.Frames(1);
         Assert.StartsWith("Expires in ", EngineLoop.Find("CCBHotStreakProgressView/Timer").GetComponent<UILabel>().text);
-        Transform tier = EngineLoop.Find("CCBHotStreakProgressView/NormalPresent/Tier1").transform;
-        Assert.True(tier.GetChild(0).localScale.x < 1f);
+        Transform tier = EngineLoop.Find("CCBHotStreakProgressView/MovesPresent/Tier1/Moves").transform;
+        Assert.True(tier.localScale.x < 1f);
         ViewTestHost.Frames(12);
-        Assert.Equal(Vector3.one, tier.GetChild(1).localScale);
+        Assert.Equal(Vector3.one, tier.localScale);
     }
 
     [Fact]
@@ -174,7 +174,7 @@ public class ViewJobTests
         Assert.Equal("60", coins.text);
         Assert.False(shop.IsTerminated);
 
-        ViewTestHost.Click("ShopBundlesView/MoreOffersButton");
+        ViewTestHost.Click("ShopBundlesView/Bundles/MoreOffersButton");
         Assert.Equal("moreOffersButtonClicked", ManagerRepository.Get<AnalyticsCollector>().Events.FindLast(e => true).Name);
         ViewTestHost.Click("ShopBundlesView/VipButton");
         Assert.NotNull(EngineLoop.Find("VipProgramNotSubscriberView"));

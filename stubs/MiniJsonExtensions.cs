@@ -1,3 +1,5 @@
+// Stand-in of the outside JSON library's extension methods (the P31 family that the source imports):
+// JSON text to and from Hashtable/ArrayList trees.
 using System;
 using System.Collections;
 using System.Globalization;
