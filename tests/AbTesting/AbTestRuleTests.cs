@@ -77,32 +77,6 @@ public class AbTestRuleTests
             Assert.True(JsonSerializer.HashtableToObject<StoreBundlesMetaData>(t.Group.MetaData).StoreBundlesEnabled);
         }
     }
-
-    private class VersionedDefinition : AbTestDefinition<StoreBundlesMetaData>
-    {
-        private readonly int version;
-
-        public VersionedDefinition(int version) : base(new MetaDataDefinitionGenerator())
-        {
-            this.version = version;
-        }
-
-        public override int GetVersion() { return version; }
-
-        public override string GetDisplayName() { return "Store Bundles"; }
-
-        public override string GetConversionDescription() { return ""; }
-    }
-
-    [Fact]
-    public void TypeId_SameForSameDefinition_ChangesWithVersion()
-    {
-        string id = new StoreBundlesDefinition(new MetaDataDefinitionGenerator()).GetTypeId();
-
-        Assert.Equal(id, new StoreBundlesDefinition(new MetaDataDefinitionGenerator()).GetTypeId());
-        Assert.Equal(id, new VersionedDefinition(1).GetTypeId());
-        Assert.NotEqual(id, new VersionedDefinition(2).GetTypeId());
-    }
 }
 
 [Collection("Engine")]

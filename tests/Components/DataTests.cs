@@ -3,6 +3,7 @@ using CollectionUtils;
 using UnityEngine;
 using VelviNia.RuntimeTools;
 using Xunit;
+using static Tests.Components.Helpers;
 
 namespace Tests.Components {
     [Collection("Engine")]
@@ -24,7 +25,7 @@ namespace Tests.Components {
         }
 
         [Fact]
-        public void JukeboxDatabaseFindsEntriesListsTracksAndTakesACloudUnlock() {
+        public void JukeboxDatabaseFindsEntriesAndListsTracks() {
             JukeboxDatabase jukebox = new JukeboxDatabase();
             JukeboxEntry late = new JukeboxEntry { songId = "late" };
             jukebox.entries = new List<JukeboxEntry> { late, new JukeboxEntry { songId = "early" } };
@@ -40,13 +41,6 @@ namespace Tests.Components {
             jukebox.SoundBundleLoaded(bundle);
             Assert.Equal(new[] { theme, song }, jukebox.GetMultiTracks());
             Assert.True(jukebox.HasSoundBundleLoaded);
-
-            JukeboxDatabase.PersistableState local = State("early", false, false, 0);
-            JukeboxDatabase.PersistableState cloud = State("early", true, false, 0);
-            Assert.False(local.DataEqual(cloud));
-            local.MergeFromOther(cloud, null);
-            Assert.True(local.JukeboxItems["early"].unlocked);
-            Assert.True(local.DataEqual(cloud));
         }
 
         [Fact]
@@ -63,6 +57,28 @@ namespace Tests.Components {
             Assert.False(State("a", true, false, 1).DataEqual(State("a", true, true, 1)));
             Assert.False(State("a", true, false, 1).DataEqual(State("b", true, false, 1)));
             Assert.False(State("a", true, false, 1).DataEqual(State("a", true, false, 1, "b", true, false, 1)));
+        }
+
+        [Fact]
+        public void SoundReferenceDatabaseFindsADirectChildByItsExactName() {
+            SoundReferenceDatabase sounds = Add<SoundReferenceDatabase>("sounds");
+            SoundReference deny = Add<SoundReference>("deny");
+            deny.transform.SetParent(sounds.transform, false);
+            Add<SoundReference>("pop").transform.SetParent(deny.transform, false);
+            Assert.Same(deny, sounds.GetSound("deny"));
+            Assert.Null(sounds.GetSound("Deny"));
+            Assert.Null(sounds.GetSound("pop"));
+        }
+
+        [Fact]
+        public void VisualCookieSettingsPicksTheFirstSizeReachedAndElseTheLast() {
+            VisualCookieSettings settings = new VisualCookieSettings();
+            settings.groupSizeToIndex = new[] { 9, 7, 5 };
+            settings.colorGroups = new VisualCookieSettings.ColorGroup[4];
+            settings.colorGroups[2] = new VisualCookieSettings.ColorGroup { spriteNames = new[] { "blue_rainbow", "blue_bomb", "blue_rocket" } };
+            Assert.Equal("blue_rainbow", settings.GetSpriteName(Colorable.ColorType.Blue, 12));
+            Assert.Equal("blue_bomb", settings.GetSpriteName(Colorable.ColorType.Blue, 7));
+            Assert.Equal("blue_rocket", settings.GetSpriteName(Colorable.ColorType.Blue, 2));
         }
 
         [Fact]

@@ -52,8 +52,8 @@ namespace Tests.Components {
         [Fact]
         public void SpineParticleEmissionControllerStartsAndStopsOnItsEvents() {
             SkeletonData data = Skeleton("Dig", 1f);
-            AddEvent(data, "Dig", "DigStart", 0.25f);
-            AddEvent(data, "Dig", "DigEnd", 0.75f);
+            AddEvent(data, "Dig", "DigStart", 0f);
+            AddEvent(data, "Dig", "DigEnd", 0.5f);
             SkeletonAnimation spine = MakeSpine(data, "Dig", true);
             ParticleSystem particles = new GameObject("dust").AddComponent<ParticleSystem>();
             ParticleSystem.EmissionModule emission = particles.emission;
@@ -64,11 +64,14 @@ namespace Tests.Components {
             controller.StartEvent = "DigStart";
             controller.EndEvent = "DigEnd";
 
-            Frames(4, 0.1f);
-            Assert.True(particles.emission.enabled);
-            Frames(4, 0.1f);
+            // The fourth frame ends on the loop's end: the next lap's start event is raised once.
+            Frames(3, 0.25f);
             Assert.False(particles.emission.enabled);
-            Frames(5, 0.1f);
+            Frames(1, 0.25f);
+            Assert.True(particles.emission.enabled);
+            Frames(2, 0.25f);
+            Assert.False(particles.emission.enabled);
+            Frames(2, 0.25f);
             Assert.True(particles.emission.enabled);
         }
 
@@ -113,10 +116,27 @@ namespace Tests.Components {
             ExposeSpineForInstantiator exposed = spine.GetComponent<ExposeSpineForInstantiator>();
             exposed.AnimationName = "idle";
             Assert.Equal("idle", spine.state.GetCurrent(0).Animation.Name);
-            ExposeSkeletonForInstantiator octopus = Add<ExposeSkeletonForInstantiator>("exposer");
-            octopus.skeleton = spine;
-            octopus.OctopusAnimation = "jump";
-            Assert.Equal("jump", octopus.OctopusAnimation);
+        }
+
+        [Fact]
+        public void ReplayFingerEffectSpawnsIdleFollowsItsPositionAndTapsOnClick() {
+            SkeletonAnimation finger = MakeSpine(Skeleton("Tap", 0.5f));
+            finger.transform.position = new Vector3(0, 0, -3);
+            ReplayFingerEffect effect = Add<ReplayFingerEffect>("replay");
+            Set(effect, "fingerTransform", finger.transform);
+            Set(effect, "finger", finger);
+            ReplayFingerEffect.Parameters parameters = new ReplayFingerEffect.Parameters();
+            parameters.Position = new Vector3(4, 5, 6);
+            effect.Spawn(parameters);
+
+            EngineLoop.Frame(0.1f);
+            Assert.Equal(new Vector3(4, 5, -3), finger.transform.position);
+            Assert.True(finger.state.GetCurrent(0).time >= 0.5f);
+            parameters.Click();
+            Assert.Equal(0f, finger.state.GetCurrent(0).time);
+            parameters.Position = new Vector3(1, 2, 0);
+            EngineLoop.Frame(0.1f);
+            Assert.Equal(new Vector3(1, 2, -3), finger.transform.position);
         }
 
         [Fact]

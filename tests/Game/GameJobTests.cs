@@ -94,13 +94,15 @@ public class GameJobTests
     }
 
     [Fact]
-    public void G3_OutOfMovesOffersFiveMoreThenFails()
+    public void G3_OutOfMovesSpendsTheLifeSaverMovesThenOffersFiveMoreThenFails()
     {
         GamePlayer.Start();
+        PlayerPrefs.SetInt("HotStreakProgress", 3);
         GameView game = GamePlayer.Open(GamePlayer.Level("yy", "Cookie", 5, 1));
         UIViewManager.UIViewState state = GamePlayer.GameState;
         GamePlayer.Settle();
-        for (int round = 0; round < 2; round++)
+        Assert.Equal(3, game.HotStreakLifeSaverUI.LifeSaverMoves);
+        for (int round = 0; round < 3; round++)
         {
             for (int i = 0; i < 10 && game.Session.State == LevelSession.SessionState.Playing; i++)
             {
@@ -108,9 +110,16 @@ public class GameJobTests
                 GamePlayer.Settle();
             }
             Assert.Equal(LevelSession.SessionState.NoMoreMoves, game.Session.State);
-            GamePlayer.Wait(() => GamePlayer.IsOpen<OutOfMovesView>());
-            GamePlayer.Click(round == 0 ? "OutOfMovesView/AddMoves" : "OutOfMovesView/GiveUp");
             if (round == 0)
+            {
+                GamePlayer.Wait(() => game.Session.State == LevelSession.SessionState.Playing);
+                Assert.Equal(3, game.Session.MovesLeft);
+                Assert.False(GamePlayer.IsOpen<OutOfMovesView>());
+                continue;
+            }
+            GamePlayer.Wait(() => GamePlayer.IsOpen<OutOfMovesView>());
+            GamePlayer.Click(round == 1 ? "OutOfMovesView/AddMoves" : "OutOfMovesView/GiveUp");
+            if (round == 1)
             {
                 GamePlayer.Wait(() => !GamePlayer.IsOpen<OutOfMovesView>());
                 GamePlayer.Settle();

@@ -1,7 +1,4 @@
-using System.Reflection;
 using UnityEngine;
-using VelviNia.Foundation;
-using VelviNia.PuzzleGame.HotStreak;
 using Xunit;
 
 /// <summary>
@@ -54,29 +51,12 @@ public class GameRuleTests
     }
 
     [Fact]
-    public void HotStreakMovesAreSpentBeforeTheOutOfMovesView()
+    public void ABoardLoadedWithNoMoveThatCannotBeShuffledFails()
     {
         GamePlayer.Start();
-        HotStreakManager manager = ManagerRepository.Get<HotStreakManager>();
-        ((HotStreakConfig)typeof(HotStreakManager).GetField("config", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager)).Type = "ExtraMoves";
-        PlayerPrefs.SetInt("HotStreakProgress", 3);
-        GameView game = GamePlayer.Open(GamePlayer.Level("yy", "Cookie", 5, 1));
-        GamePlayer.Settle();
-        Assert.Equal(3, game.HotStreakLifeSaverUI.LifeSaverMoves);
-
-        GamePlayer.Tap(new Point(0, 0));
-        GamePlayer.Settle();
-        Assert.Equal(LevelSession.SessionState.NoMoreMoves, game.Session.State);
-        GamePlayer.Wait(() => game.Session.State == LevelSession.SessionState.Playing);
-        Assert.Equal(3, game.Session.MovesLeft);
-        Assert.False(GamePlayer.IsOpen<OutOfMovesView>());
-
-        for (int i = 0; i < 3; i++)
-        {
-            GamePlayer.Tap(new Point(0, 0));
-            GamePlayer.Settle();
-        }
-        GamePlayer.Wait(() => GamePlayer.IsOpen<OutOfMovesView>());
-        Assert.Equal(0, game.HotStreakLifeSaverUI.LifeSaverMoves);
+        GamePlayer.Open(GamePlayer.Level("yb", "Cookie", 5, 5));
+        UIViewManager.UIViewState state = GamePlayer.GameState;
+        GamePlayer.Wait(() => state.IsClosed);
+        Assert.True(state.ClosingResult == LevelSession.SessionState.Failed);
     }
 }

@@ -247,17 +247,6 @@ namespace Tests.Simulation
         }
 
         [Fact]
-        public void ShuffleThatCannotMakeAGroupLeavesNoPossibleMatches()
-        {
-            LevelSimulation sim = Board.Load(new[] { "rgb" }, null, false);
-            int shuffles = 0;
-            sim.World.GetSystem<ShuffleSystem>().ShuffleComplete += l => shuffles++;
-            Board.Settle(sim);
-            Assert.Equal(1, shuffles);
-            Assert.True(sim.NoPossibleMatches);
-        }
-
-        [Fact]
         public void AftermathTurnsPiecesIntoPowerPiecesThatGoOff()
         {
             LevelSimulation sim = Board.Load(new[] { "rgb", "gbr", "brg" });

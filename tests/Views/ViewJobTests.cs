@@ -61,14 +61,20 @@ public class ViewJobTests
     }
 
     [Fact]
-    public void S3_TheLivesOverlaysLifeButtonClosesGetMoreLife()
+    public void S3_TheLivesOverlaysLifeButtonClosesGetMoreLifeOnlyWhileItHasTheFocus()
     {
-        UIViewManager.UIViewStateGeneric<GetMoreLifeView> state;
-        Show(out state);
+        UIViewManager.UIViewStateGeneric<GetMoreLifeView> below;
+        Show(out below);
+        UIViewManager.Instance.ShowView<DailyQuestWelcomeView>();
         ViewTestHost.Click("LivesOverlay/LifeButton");
-        Assert.True(state.IsClosed && state.ClosingResult == 0);
+        Assert.False(below.IsClosed);
+
+        ViewTestHost.Click("DailyQuestWelcomeView/DismissButton");
+        ViewTestHost.Click("LivesOverlay/LifeButton");
+        Assert.True(below.IsClosed && below.ClosingResult == 0);
         ViewTestHost.Frames(1);
         Assert.Null(EngineLoop.Find("LivesOverlay"));
+        Assert.Null(EngineLoop.Find("GetMoreLifeView"));
     }
 
     [Fact]
@@ -129,7 +135,10 @@ public class ViewJobTests
         ViewTestHost.Frames(1);
         Assert.True(!portrait.activeSelf && landscape.activeSelf);
         Assert.True(EngineLoop.Find("LoadingScreenView/LandscapeLabel").activeSelf);
-        Assert.Equal(4, state.View.GetDisplaySecondsForLevelProgress(15));
+        Assert.Equal(3, state.View.GetDisplaySecondsForLevelProgress(0));
+        Assert.Equal(3, state.View.GetDisplaySecondsForLevelProgress(10));
+        Assert.Equal(4, state.View.GetDisplaySecondsForLevelProgress(11));
+        Assert.Equal(5, state.View.GetDisplaySecondsForLevelProgress(1000));
     }
 
     [Fact]

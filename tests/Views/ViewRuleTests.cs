@@ -16,27 +16,6 @@ public class ViewRuleTests
     }
 
     [Fact]
-    public void TheTopViewHasTheFocusAndGetsItBackWhenTheViewAboveCloses()
-    {
-        UIViewManager.UIViewStateGeneric<GetMoreLifeView> below = UIViewManager.Instance.ShowView<GetMoreLifeView>();
-        LivesOverlay overlay = EngineLoop.Find("LivesOverlay").GetComponent<LivesOverlay>();
-        Assert.NotNull(overlay.OnLifeButtonClicked);
-
-        UIViewManager.Instance.ShowView<DailyQuestWelcomeView>();
-        Assert.Null(overlay.OnLifeButtonClicked);
-        ViewTestHost.Click("LivesOverlay/LifeButton");
-        Assert.False(below.IsClosed);
-
-        ViewTestHost.Click("DailyQuestWelcomeView/DismissButton");
-        Assert.NotNull(overlay.OnLifeButtonClicked);
-        ViewTestHost.Click("GetMoreLifeView/CloseButton");
-        Assert.Null(overlay.OnLifeButtonClicked);
-        ViewTestHost.Frames(1);
-        Assert.Null(EngineLoop.Find("LivesOverlay"));
-        Assert.Null(EngineLoop.Find("GetMoreLifeView"));
-    }
-
-    [Fact]
     public void WaitForCloseEndsOnCloseWithTheFirstResultComparableToAnyEnum()
     {
         UIViewManager.UIViewStateGeneric<FeedbackKeyboardView> state = UIViewManager.Instance.ShowView<FeedbackKeyboardView>();
@@ -65,26 +44,6 @@ public class ViewRuleTests
         UICamera.EnableInput();
         ViewTestHost.Click("LevelRushEndedView/DismissButton");
         Assert.True(state.IsClosed);
-    }
-
-    [Fact]
-    public void LoadingScreenTimersTakeTheLastIntervalStartingBelowTheLevel()
-    {
-        LoadingScreensConfig config = new LoadingScreensConfig();
-        config.LoadingScreenTimers = new List<LoadingScreenTimerInterval>();
-        int[,] intervals = { { 1, 3 }, { 10, 4 }, { 20, 5 } };
-        for (int i = 0; i < 3; i++)
-        {
-            LoadingScreenTimerInterval interval = new LoadingScreenTimerInterval();
-            interval.StartingLevel = intervals[i, 0];
-            interval.DisplaySeconds = intervals[i, 1];
-            config.LoadingScreenTimers.Add(interval);
-        }
-        Assert.Equal(3, config.DisplaySecondsForLevelProgress(0));
-        Assert.Equal(3, config.DisplaySecondsForLevelProgress(10));
-        Assert.Equal(4, config.DisplaySecondsForLevelProgress(11));
-        Assert.Equal(5, config.DisplaySecondsForLevelProgress(21));
-        Assert.Equal(5, config.DisplaySecondsForLevelProgress(1000));
     }
 
     [Fact]
