@@ -8,11 +8,12 @@ using VelviNia.Foundation;
 
 /// <summary>
 /// The host's part of the game's start and the A/B-testing commands. Prints each analytics event
-/// as it is logged and each cloud response's metadata.
+/// as it is logged, each sound as it starts and each cloud response's metadata.
 /// </summary>
 public static partial class Host {
     public static void Start(string cloudData) {
         CloudClient.DataFile = cloudData;
+        AudioDevice.SoundPlayed += (clip, delay) => Console.WriteLine("sound: " + clip + (delay > 0f ? " (in " + delay + " s)" : ""));
         new GameObject("Boot").AddComponent<Boot>();
         ManagerRepository.Get<AnalyticsCollector>().EventLogged += PrintEvent;
         ManagerRepository.Get<CloudClient>().ResponseMetaDataReceived += (metaData, endPoint) =>
@@ -42,11 +43,6 @@ public static partial class Host {
         StoreBundlesMetaData metaData = listener.GetMetaData();
         Console.WriteLine("store bundles: type id " + listener.GetAbTestDefinition().GetTypeId() + ", active " + listener.IsTestActive()
             + ", StoreBundlesEnabled " + (metaData != null ? metaData.StoreBundlesEnabled.ToString() : "(no metadata)"));
-    }
-
-    [Command("offers", "clicks the shop's more-offers button (logs its event; fails with no active store-bundles test)")]
-    private static void Offers(string[] args) {
-        ManagerRepository.Get<StoreBundlesSystem>().Analytics.LogMoreOffersButtonClicked();
     }
 
     [Command("convert", "reports a conversion of the active store-bundles test")]

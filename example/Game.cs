@@ -6,19 +6,11 @@ using UnityEngine;
 
 /// <summary>
 /// The host's game-screen commands: prints the open GameView's board, moves, score, goals and
-/// the open views, taps the board's cells and pauses. Prints each sound as it starts and the
-/// game view's closing.
+/// the open views, taps the board's cells and pauses. Prints the game view's closing.
 /// </summary>
 public static partial class Host
 {
-    private static readonly bool soundsPrinted = PrintSounds();
     private static UIViewManager.UIViewState gameViewState;
-
-    private static bool PrintSounds()
-    {
-        AudioDevice.SoundPlayed += (clip, delay) => Console.WriteLine("sound: " + clip + (delay > 0f ? " (in " + delay + " s)" : ""));
-        return true;
-    }
 
     private static GameView FindGameView()
     {

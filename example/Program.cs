@@ -35,7 +35,6 @@ public static partial class Host {
         Directory.CreateDirectory(settings);
         EngineLoop.SettingsFolder = Path.GetFullPath(settings);
         Start(cloudData);
-        Frames(1);
 
         Dictionary<string, MethodInfo> commands = typeof(Host).GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
             .Where(m => m.GetCustomAttribute<CommandAttribute>() != null)

@@ -7,8 +7,5 @@ public class BoosterPieceSelectionSystem : MonoBehaviourSystem<BoosterPieceSelec
 
     protected override void SetComponentTypes(ComponentList components)
     {
-        components.Add<BoardPosition>()
-                  .Add<CellLayer>()
-                  .Add<Renderable>();
     }
 }

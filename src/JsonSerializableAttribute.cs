@@ -1,8 +1,7 @@
 using System;
 
 /// <summary>
-/// Gives a property's JSON key, and the element type of a List&lt;T&gt; or the value type of a
-/// Dictionary&lt;string, T&gt;.
+/// Gives a property's JSON key, and the element type of a List&lt;T&gt;.
 /// </summary>
 [AttributeUsage(AttributeTargets.Property)]
 public class JsonSerializableAttribute : Attribute

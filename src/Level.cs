@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// A level asset. The board is given as rows of characters, the top row first: in cells '#'
 /// is a cell and any other character none; each of layers puts on a cell the piece whose key
-/// is its character (a space or '.' puts none).
+/// is its character (a character that is no key, such as '.', puts none).
 /// </summary>
 public class Level : ScriptableObject
 {
@@ -63,7 +63,7 @@ public class Level : ScriptableObject
 	public PieceKey GetPiece(int layer, int x, int y)
 	{
 		string row = layers[layer].rows[Height - 1 - y];
-		char c = x < row.Length ? row[x] : ' ';
+		char c = row[x];
 		for (int i = 0; i < pieceKeys.Count; i++)
 		{
 			if (pieceKeys[i].key[0] == c)

@@ -12,7 +12,7 @@ using UnityEngine;
 /// </summary>
 public class LevelSimulation
 {
-	public const int PowerGroupSize = 5;
+	private const int PowerGroupSize = 5;
 	private const float MergeTime = 0.4f;
 	private const string BasicPiece = "Cookie";
 	private const string PowerPiece = "Power";
@@ -201,8 +201,6 @@ public class LevelSimulation
 	public void Step(float dt)
 	{
 		World.Update(dt);
-		if (level == null)
-			return;
 		StepMerges(dt);
 		StepAftermath(dt);
 		if (!IsRunning && !settlePending)

@@ -1,5 +1,3 @@
-global using ComponentList = ECS.System.ComponentList;
-
 using System.Collections.Generic;
 using ECS;
 using UnityEngine;

@@ -16,20 +16,13 @@ public class RewardGrid : MonoBehaviour
 	/// </summary>
 	public void Initialize(List<ItemAmount> rewards, bool showAmounts)
 	{
-		if (rewards != null)
+		foreach (ItemAmount reward in rewards)
 		{
-			foreach (ItemAmount reward in rewards)
-			{
-				RewardItem item = Instantiate(itemPrefab, transform, false);
-				item.Initialize(reward, showAmounts);
-				items.Add(item);
-			}
+			RewardItem item = Instantiate(itemPrefab, transform, false);
+			item.Initialize(reward, showAmounts);
+			items.Add(item);
 		}
-		UILayout layout = GetComponent<UILayout>();
-		if (layout != null)
-		{
-			layout.Layout();
-		}
+		GetComponent<UILayout>().Layout();
 	}
 
 	/// <summary>

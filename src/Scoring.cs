@@ -14,7 +14,7 @@ public class Scoring
 
 	public void ScorePieces(Point location, int pieces, bool fromMerge)
 	{
-		if (PointsScored != null && pieces > 0)
+		if (PointsScored != null)
 			PointsScored(location, pieces * PointsPerPiece, fromMerge);
 	}
 }

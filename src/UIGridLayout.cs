@@ -11,7 +11,7 @@ public class UIGridLayout : UILayout
 
 	public override void Layout()
 	{
-		List<UIElement> children = new List<UIElement>(GetChildElements());
+		List<UIElement> children = GetChildElements();
 		int rows = Mathf.Max(1, (children.Count + columns - 1) / columns);
 		Vector2 cell = new Vector2(Size.x / columns, Size.y / rows);
 		for (int i = 0; i < children.Count; i++)

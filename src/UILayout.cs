@@ -16,7 +16,7 @@ public class UILayout : UIElement
         Layout();
     }
 
-    public IEnumerable<UIElement> GetChildElements()
+    public List<UIElement> GetChildElements()
     {
         List<UIElement> elements = new List<UIElement>();
         foreach (Transform child in transform)

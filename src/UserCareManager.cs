@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Keeps the items a player is given back when a play breaks off, until they are cleared.
+/// The items saved for a player when a play breaks off; GameView clears them (nothing in this
+/// fragment saves any).
 /// </summary>
 public class UserCareManager
 {

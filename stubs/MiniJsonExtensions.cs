@@ -38,6 +38,8 @@ public static class MiniJsonExtensions {
             return null;
         } catch (IndexOutOfRangeException) {
             return null;
+        } catch (ArgumentOutOfRangeException) {
+            return null;
         }
     }
 

@@ -1,5 +1,3 @@
-global using Fibers;
-
 using System;
 using System.Collections;
 using System.Collections.Generic;

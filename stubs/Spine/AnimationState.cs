@@ -89,7 +89,7 @@ namespace Spine {
 		/// <summary>
 		/// Queues the animation after the last one on the track, to start delay seconds after that
 		/// one starts; a delay of zero or less counts back from one mix before its end. With nothing
-		/// on the track it starts at once.
+		/// on the track it starts once delay seconds have passed.
 		/// </summary>
 		public TrackEntry AddAnimation(int trackIndex, string animationName, bool loop, float delay) {
 			List<TrackEntry> track = Track(trackIndex);
@@ -109,6 +109,7 @@ namespace Spine {
 		/// <summary>
 		/// Advances every track's entry; the next queued one takes over, with the time left over,
 		/// once the current one has played for its delay. An ended entry that does not loop stays.
+		/// A first entry not yet started waits out its own delay, then starts with the time left over.
 		/// </summary>
 		public void Update(float delta) {
 			for (int i = 0; i < tracks.Count; i++) {
@@ -116,7 +117,15 @@ namespace Spine {
 				if (track.Count == 0) {
 					continue;
 				}
-				track[0].Advance(this, i, delta * track[0].timeScale);
+				float step = delta * track[0].timeScale;
+				if (!track[0].started && track[0].delay > 0f) {
+					track[0].delay -= step;
+					step = -track[0].delay;
+					if (step < 0f) {
+						continue;
+					}
+				}
+				track[0].Advance(this, i, step);
 				while (track.Count > 1 && track[0].time >= track[1].delay) {
 					float over = track[0].time - track[1].delay;
 					track.RemoveAt(0);

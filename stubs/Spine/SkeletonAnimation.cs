@@ -8,7 +8,6 @@ public class SkeletonAnimation : MonoBehaviour, ISkeletonAnimation, IAnimationSt
 	public SkeletonData skeletonData;
 	public string animationName;
 	public bool loop;
-	public float timeScale = 1f;
 
 	public Skeleton skeleton;
 	public Spine.AnimationState state;
@@ -71,7 +70,7 @@ public class SkeletonAnimation : MonoBehaviour, ISkeletonAnimation, IAnimationSt
 	}
 
 	public void Update(float deltaTime) {
-		state.Update(deltaTime * timeScale);
+		state.Update(deltaTime);
 		if (UpdateLocal != null) {
 			UpdateLocal(this);
 		}

@@ -25,7 +25,7 @@ namespace UnityEngine {
                     if (!o.destroyed && o.live) {
                         foreach (Component c in o.components) {
                             Camera camera = c as Camera;
-                            if (camera != null && camera.enabled) {
+                            if (camera != null && camera.enabledFlag) {
                                 cameras.Add(camera);
                             }
                         }

@@ -60,7 +60,7 @@ namespace UnityEngine {
             }
             Behaviour behaviour = this as Behaviour;
             if (behaviour != null) {
-                behaviour.Deactivate();
+                behaviour.DeactivateBehaviour();
                 if (behaviour.awoken) {
                     Messages.Send(behaviour, Message.OnDestroy);
                 }
@@ -76,21 +76,6 @@ namespace UnityEngine {
         internal bool started;
         private bool enabledSent;
 
-        public bool enabled {
-            get { return enabledFlag; }
-            set {
-                if (enabledFlag == value) {
-                    return;
-                }
-                enabledFlag = value;
-                if (value && awoken && gameObjectRef.live) {
-                    Activate();
-                } else if (!value) {
-                    Deactivate();
-                }
-            }
-        }
-
         public bool isActiveAndEnabled {
             get { return enabledFlag && gameObjectRef.activeInHierarchy; }
         }
@@ -100,7 +85,7 @@ namespace UnityEngine {
             get { return enabledFlag && !destroyed && gameObjectRef.live; }
         }
 
-        internal void Activate() {
+        internal void ActivateBehaviour() {
             if (destroyed || !gameObjectRef.live) {
                 return;
             }
@@ -114,7 +99,7 @@ namespace UnityEngine {
             }
         }
 
-        internal void Deactivate() {
+        internal void DeactivateBehaviour() {
             if (enabledSent) {
                 enabledSent = false;
                 Messages.Send(this, Message.OnDisable);

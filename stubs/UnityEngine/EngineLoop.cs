@@ -98,7 +98,7 @@ namespace UnityEngine {
             }
             Behaviour b = component as Behaviour;
             if (b != null && component.gameObjectRef.live) {
-                b.Activate();
+                b.ActivateBehaviour();
             }
         }
 
@@ -113,9 +113,9 @@ namespace UnityEngine {
                     Behaviour b = c as Behaviour;
                     if (b != null && !b.destroyed) {
                         if (now) {
-                            b.Activate();
+                            b.ActivateBehaviour();
                         } else {
-                            b.Deactivate();
+                            b.DeactivateBehaviour();
                         }
                     }
                 }

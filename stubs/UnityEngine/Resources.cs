@@ -25,10 +25,6 @@ namespace UnityEngine {
             if (systemTypeInstance == typeof(Texture2D) || systemTypeInstance == typeof(Texture)) {
                 return Cached(path + "|texture", delegate {
                     Texture2D texture = new Texture2D(1, 1, TextureFormat.RGBA32, false);
-                    string file = FindFile(path, null);
-                    if (file != null) {
-                        texture.LoadImage(Read(file), false);
-                    }
                     texture.name = Path.GetFileName(path);
                     return texture;
                 });
@@ -42,7 +38,7 @@ namespace UnityEngine {
             }
             string json = FindFile(path, ".json");
             if (json == null) {
-                return systemTypeInstance == typeof(Object) ? LoadText(path) : null;
+                return null;
             }
             Object asset;
             if (!cache.TryGetValue(path, out asset)) {
@@ -56,15 +52,6 @@ namespace UnityEngine {
         }
 
         public static AsyncOperation UnloadUnusedAssets() {
-            List<string> texts = new List<string>();
-            foreach (KeyValuePair<string, Object> entry in cache) {
-                if (entry.Value is TextAsset) {
-                    texts.Add(entry.Key);
-                }
-            }
-            foreach (string key in texts) {
-                cache.Remove(key);
-            }
             return new AsyncOperation();
         }
 

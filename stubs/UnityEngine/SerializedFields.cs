@@ -50,10 +50,6 @@ namespace UnityEngine {
 
         /// <summary>As the engine does: serialized arrays, lists and [Serializable] class fields are never null.</summary>
         internal static void InitDefaults(object target) {
-            InitDefaults(target, 0);
-        }
-
-        private static void InitDefaults(object target, int depth) {
             foreach (FieldInfo field in All(target.GetType())) {
                 Type type = field.FieldType;
                 if (!IsSerialized(field) || field.GetValue(target) != null || field.DeclaringType.Namespace == "UnityEngine") {
@@ -63,9 +59,9 @@ namespace UnityEngine {
                     field.SetValue(target, Array.CreateInstance(type.GetElementType(), 0));
                 } else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) {
                     field.SetValue(target, Activator.CreateInstance(type));
-                } else if (IsSerializableClass(type) && depth < 7) {
+                } else if (IsSerializableClass(type)) {
                     object value = Activator.CreateInstance(type, true);
-                    InitDefaults(value, depth + 1);
+                    InitDefaults(value);
                     field.SetValue(target, value);
                 }
             }
@@ -112,18 +108,12 @@ namespace UnityEngine {
 
         /// <summary>
         /// Fills a freshly made clone from its original: serialized fields by Copy; the others keep
-        /// what the clone's constructor gave them, but for values, engine objects and collections of them.
+        /// what the clone's constructor gave them.
         /// </summary>
         internal static void CopyFields(object source, object target, Dictionary<Object, Object> map) {
             foreach (FieldInfo field in All(source.GetType())) {
-                object value = field.GetValue(source);
-                Type type = field.FieldType;
-                bool holdsObjects = typeof(Object).IsAssignableFrom(type)
-                    || (type.IsArray && typeof(Object).IsAssignableFrom(type.GetElementType()))
-                    || (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)
-                        && typeof(Object).IsAssignableFrom(type.GetGenericArguments()[0]));
-                if (IsSerialized(field) || holdsObjects || type.IsValueType || value is string) {
-                    field.SetValue(target, Copy(value, map));
+                if (IsSerialized(field)) {
+                    field.SetValue(target, Copy(field.GetValue(source), map));
                 }
             }
         }

@@ -105,15 +105,13 @@ namespace UnityEngine {
             return Divide(Quaternion.Inverse(localRotation) * (inParent - localPosition), localScale);
         }
 
-        public Matrix4x4 localToWorldMatrix {
-            get {
-                Matrix4x4 local = Matrix4x4.TRS(localPosition, localRotation, localScale);
-                return parentRef == null ? local : parentRef.localToWorldMatrix * local;
-            }
-        }
-
+        /// <summary>World to local: the parent's world-to-local, then this translation, rotation and scale undone.</summary>
         public Matrix4x4 worldToLocalMatrix {
-            get { return localToWorldMatrix.inverse; }
+            get {
+                Matrix4x4 local = Matrix4x4.Scale(Divide(Vector3.one, localScale)) * Matrix4x4.Rotate(Quaternion.Inverse(localRotation))
+                    * Matrix4x4.Translate(-localPosition);
+                return parentRef == null ? local : local * parentRef.worldToLocalMatrix;
+            }
         }
 
         public IEnumerator GetEnumerator() {

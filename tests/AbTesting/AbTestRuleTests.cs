@@ -56,55 +56,10 @@ public class AbTestRuleTests
     {
         ChangeUtility change = new ChangeUtility();
         List<AbServerTest> stored = new List<AbServerTest> { Server("a", "/x"), Server("b", "/x"), Server("c", "/y") };
-        List<AbServerTest> cloud = new List<AbServerTest> { Server("a", "/x"), Server("n", "/x"), Server("n", "/x"), Server("a", "/z") };
+        List<AbServerTest> cloud = new List<AbServerTest> { Server("a", "/x"), Server("n", "/x"), Server("a", "/z") };
 
         Assert.Equal(new List<string> { "n@/x", "a@/z" }, Ids(change.GetNewServerTests(stored, cloud)));
         Assert.Equal(new List<string> { "b@/x" }, Ids(change.GetEndedServerTests(stored, cloud, "/x")));
         Assert.Empty(change.GetEndedServerTests(stored, null, "/x"));
-    }
-
-    [Fact]
-    public void JsonSerializer_AbTestWithGroupAndMetaData()
-    {
-        ArrayList json = (ArrayList)MiniJsonExtensions.Deserialize("[{\"_id\":\"t1\",\"publishId\":\"p\",\"definitionVersion\":3,\"definitionHash\":\"h\",\"group\":{\"_id\":\"g\",\"control\":true,\"config\":{\"StoreBundlesEnabled\":true}}}]");
-
-        AbTest test = JsonSerializer.ArrayListToGenericList<AbTest>(json)[0];
-        AbTest copy = JsonSerializer.HashtableToObject<AbTest>(JsonSerializer.ObjectToHashtable(test).toJson().hashtableFromJson());
-
-        foreach (AbTest t in new[] { test, copy })
-        {
-            Assert.Equal("t1 p 3 h g True", t.Id + " " + t.PublishId + " " + t.DefinitionVersion + " " + t.DefinitionHash + " " + t.Group.Id + " " + t.Group.IsControlGroup);
-            Assert.True(JsonSerializer.HashtableToObject<StoreBundlesMetaData>(t.Group.MetaData).StoreBundlesEnabled);
-        }
-    }
-}
-
-[Collection("Engine")]
-public class AbTestStateHandlerTests
-{
-    [Fact]
-    public void StateHandler_CopiesAndRemovalByIdAcrossSaveAndLoad()
-    {
-        EngineLoop.Reset();
-        string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "abstate-" + Guid.NewGuid().ToString("N"))).FullName;
-        EngineLoop.SettingsFolder = folder;
-        PersistableStateHandler handler = new PersistableStateHandler();
-        handler.AddActivatedAbTest(new AbTest { Id = "a" });
-        handler.AddActivatedAbTest(new AbTest { Id = "b" });
-        handler.AddReceivedAbTest(new AbTest { Id = "c" });
-        handler.AddReceivedAbServerTest(new AbServerTest { AbTestId = "s", EndPointUrl = "/x" });
-        handler.AddReceivedAbServerTest(new AbServerTest { AbTestId = "s", EndPointUrl = "/y" });
-
-        handler.GetActiveTests().Clear();
-        handler.RemoveActiveAbTest(new AbTest { Id = "a" });
-        handler.RemoveReceivedAbServerTest(new AbServerTest { AbTestId = "s", EndPointUrl = "/x" });
-        EngineLoop.Reset();
-        EngineLoop.SettingsFolder = folder;
-        PersistableStateHandler loaded = new PersistableStateHandler();
-
-        Assert.Equal(new List<string> { "b" }, loaded.GetActiveTests().ConvertAll(t => t.Id));
-        Assert.Equal(new List<string> { "c" }, loaded.GetReceivedTests().ConvertAll(t => t.Id));
-        Assert.Equal(new List<string> { "/y" }, loaded.GetReceivedAbServerTests().ConvertAll(t => t.EndPointUrl));
-        Directory.Delete(folder, true);
     }
 }

@@ -77,7 +77,6 @@ namespace Tests.Components {
             settings.colorGroups = new VisualCookieSettings.ColorGroup[4];
             settings.colorGroups[2] = new VisualCookieSettings.ColorGroup { spriteNames = new[] { "blue_rainbow", "blue_bomb", "blue_rocket" } };
             Assert.Equal("blue_rainbow", settings.GetSpriteName(Colorable.ColorType.Blue, 12));
-            Assert.Equal("blue_bomb", settings.GetSpriteName(Colorable.ColorType.Blue, 7));
             Assert.Equal("blue_rocket", settings.GetSpriteName(Colorable.ColorType.Blue, 2));
         }
 

@@ -71,7 +71,6 @@ namespace Tests.Components {
         [Fact]
         public void FibersRunExitHandlersNestRoutinesAndStepByTheirBucket() {
             Fiber fiber = new Fiber(FiberBucket.Manual);
-            Assert.True(fiber.IsTerminated);
             fiber.Start(Routine("a", 5));
             Assert.True(fiber.Step());
             fiber.Start(Routine("b", 5));

@@ -13,19 +13,8 @@ namespace UnityEngine
 
         public AnimationCurve(params Keyframe[] keys)
         {
-            this.keys = keys;
-        }
-
-        public Keyframe[] keys
-        {
-            get { return keyList.ToArray(); }
-            set
-            {
-                keyList.Clear();
-                if (value != null)
-                    keyList.AddRange(value);
-                keyList.Sort((a, b) => a.time.CompareTo(b.time));
-            }
+            keyList.AddRange(keys);
+            keyList.Sort((a, b) => a.time.CompareTo(b.time));
         }
 
         public int length { get { return keyList.Count; } }
@@ -47,8 +36,6 @@ namespace UnityEngine
             Keyframe k0 = keyList[i - 1];
             Keyframe k1 = keyList[i];
             float dt = k1.time - k0.time;
-            if (float.IsInfinity(k0.outTangent) || float.IsInfinity(k1.inTangent))
-                return k0.value;
             float s = (time - k0.time) / dt;
             float s2 = s * s;
             float s3 = s2 * s;
@@ -59,8 +46,6 @@ namespace UnityEngine
         /// <summary>From (timeStart, valueStart) to (timeEnd, valueEnd), flat at both ends.</summary>
         public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
         {
-            if (timeStart == timeEnd)
-                return new AnimationCurve(new Keyframe(timeStart, valueStart));
             return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
         }
     }

@@ -1,5 +1,4 @@
 // Stand-in of the Unity engine's Matrix4x4.
-using System;
 
 namespace UnityEngine
 {
@@ -11,7 +10,6 @@ namespace UnityEngine
         public float m20, m21, m22, m23;
         public float m30, m31, m32, m33;
 
-        public static Matrix4x4 zero { get { return new Matrix4x4(); } }
         public static Matrix4x4 identity { get { return Scale(Vector3.one); } }
 
         private float[] Rows()
@@ -93,47 +91,6 @@ namespace UnityEngine
                 m00 * v.x + m01 * v.y + m02 * v.z,
                 m10 * v.x + m11 * v.y + m12 * v.z,
                 m20 * v.x + m21 * v.y + m22 * v.z);
-        }
-
-        /// <summary>The inverse by Gauss-Jordan elimination; zero when the matrix is singular.</summary>
-        public Matrix4x4 inverse
-        {
-            get
-            {
-                float[] a = Rows(), r = identity.Rows();
-                for (int c = 0; c < 4; c++)
-                {
-                    int p = c;
-                    for (int i = c + 1; i < 4; i++)
-                        if (Math.Abs(a[i * 4 + c]) > Math.Abs(a[p * 4 + c]))
-                            p = i;
-                    if (a[p * 4 + c] == 0f)
-                        return zero;
-                    for (int j = 0; j < 4; j++)
-                    {
-                        float t = a[c * 4 + j]; a[c * 4 + j] = a[p * 4 + j]; a[p * 4 + j] = t;
-                        t = r[c * 4 + j]; r[c * 4 + j] = r[p * 4 + j]; r[p * 4 + j] = t;
-                    }
-                    float d = a[c * 4 + c];
-                    for (int j = 0; j < 4; j++)
-                    {
-                        a[c * 4 + j] /= d;
-                        r[c * 4 + j] /= d;
-                    }
-                    for (int i = 0; i < 4; i++)
-                    {
-                        if (i == c)
-                            continue;
-                        float f = a[i * 4 + c];
-                        for (int j = 0; j < 4; j++)
-                        {
-                            a[i * 4 + j] -= f * a[c * 4 + j];
-                            r[i * 4 + j] -= f * r[c * 4 + j];
-                        }
-                    }
-                }
-                return FromRows(r);
-            }
         }
     }
 }

@@ -67,14 +67,7 @@ namespace UnityEngine
         public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
         public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
 
-        /// <summary>Approximate equality, as the engine compares vectors.</summary>
-        public static bool operator ==(Vector2 a, Vector2 b) { return (a - b).sqrMagnitude < 9.99999944E-11f; }
-        public static bool operator !=(Vector2 a, Vector2 b) { return !(a == b); }
-
         public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
-
-        public override bool Equals(object other) { return other is Vector2 && x.Equals(((Vector2)other).x) && y.Equals(((Vector2)other).y); }
-        public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2); }
     }
 }

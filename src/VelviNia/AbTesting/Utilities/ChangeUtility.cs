@@ -26,19 +26,11 @@ namespace VelviNia.AbTesting.Utilities
         }
 
         /// <summary>
-        /// The cloud server tests not stored yet, each once.
+        /// The cloud server tests not stored yet.
         /// </summary>
         public List<AbServerTest> GetNewServerTests(List<AbServerTest> activeTests, List<AbServerTest> cloudTests)
         {
-            var newTests = new List<AbServerTest>();
-            foreach (var test in cloudTests)
-            {
-                if (!activeTests.Exists(active => IsSame(active, test)) && !newTests.Exists(added => IsSame(added, test)))
-                {
-                    newTests.Add(test);
-                }
-            }
-            return newTests;
+            return cloudTests.FindAll(test => !activeTests.Exists(active => IsSame(active, test)));
         }
 
         /// <summary>

@@ -19,7 +19,7 @@ namespace VelviNia.PuzzleGame.PiggyBank.Controllers
 
         public void GameSessionEnded()
         {
-            if (Provider.Session != null && Provider.Session.State == LevelSession.SessionState.Completed)
+            if (Provider.Session.State == LevelSession.SessionState.Completed)
             {
                 system.AddCoins(Provider.Coins);
             }

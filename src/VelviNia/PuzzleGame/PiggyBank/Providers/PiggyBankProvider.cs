@@ -14,7 +14,6 @@ namespace VelviNia.PuzzleGame.PiggyBank.Providers
         public void RegisterLevelSession(LevelSession session)
         {
             Session = session;
-            Coins = 0;
             session.CollectGoalPieceCollected += () => Coins += CoinsPerGoalPiece;
         }
     }
