@@ -110,10 +110,10 @@ public class BoosterLogicClearVertical : BoosterLogic
                 }
             });
         // Anything the sweep skipped, for example through curve overshoot or rounding, is still
-        // hit once at the end.
+        // hit once at the end, unless another effect removed it meanwhile.
         foreach (Hittable hittable in hittablesToHit)
         {
-            if (!previousHits.Contains(hittable))
+            if (!previousHits.Contains(hittable) && !hittable.Entity.IsRemoved)
             {
                 hittable.Hit(Hittable.HitType.Power);
             }

@@ -316,12 +316,12 @@ public class CollectGoalCharacter : MonoBehaviour
     }
 
     /// <summary>
-    /// Does nothing when no completed animation is set. If an exit animation is set, it is queued
+    /// Does nothing when no completed animation or no Spine component is set. If an exit animation is set, it is queued
     /// after the delay, and idle resumes once the exit has played.
     /// </summary>
     public void PlayAntagonistCompletedAnimation(float delayBeforeExit)
     {
-        if(string.IsNullOrEmpty(this.antagonistCompletedAnimation))
+        if(string.IsNullOrEmpty(this.antagonistCompletedAnimation) || spine == null)
         {
             return;
         }

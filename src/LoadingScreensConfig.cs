@@ -11,13 +11,13 @@ public class LoadingScreensConfig
 	public List<LoadingScreenTimerInterval> LoadingScreenTimers { get; set; }
 
 	/// <summary>
-	/// Entries must be ascending by StartingLevel, since the scan stops at the first one not below
-	/// level. With starts 1, 10, 20, level 15 uses the 10 entry; levels up to 1 use the first.
+	/// Entries must be ascending by StartingLevel, since the scan stops at the first one above
+	/// level. With starts 1, 10, 20, levels 10 to 19 use the 10 entry; levels up to 1 use the first.
 	/// </summary>
 	public int DisplaySecondsForLevelProgress(int level)
 	{
 		int LoadingScreenIndex = 0;
-		for (int i = 0; i < LoadingScreenTimers.Count && LoadingScreenTimers[i].StartingLevel < level; i++)
+		for (int i = 0; i < LoadingScreenTimers.Count && LoadingScreenTimers[i].StartingLevel <= level; i++)
 		{
 			LoadingScreenIndex = i;
 		}

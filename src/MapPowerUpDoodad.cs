@@ -60,12 +60,11 @@ public class MapPowerUpDoodad : MonoBehaviour
         if (Application.isPlaying)
             GameEventManager.Instance.OnGameEvent += HandleGameEvent;
 
-        // Default state first hides revealed objects and the bubble, then the unlock check and the
-        // toggle may show them.
+        // Default state first hides revealed objects and the bubble, then the unlock check may
+        // show them.
         SetBubbleText();
         SetDefaultState();
         DoMapViewEnteredCheck();
-        ToggleUnlockedStatus(true, false);
     }
 
     void OnDestroy()
@@ -264,9 +263,6 @@ public class MapPowerUpDoodad : MonoBehaviour
                 case AnimateInFromDirection.Right:
                     int flyInModifier = flyInFrom == AnimateInFromDirection.Left ? -1 : 1;
                     Vector3 targetPos = characterPivot.transform.localPosition;
-                    // Starts a screen width plus 200 beyond the side: with Screen.width 1080 a
-                    // Left fly-in starts at x = -1280 and ends at the stored local position.
-                    yield return FiberAnimation.MoveLocalTransform(characterPivot.transform, new Vector3(Screen.width * flyInModifier + 200 * flyInModifier, targetPos.y, targetPos.z), targetPos);
                     if (character.GetComponent<HoverAnimation>())
                     {
                         // Hover is zeroed so it does not add to the flight, then restarted with
@@ -274,6 +270,9 @@ public class MapPowerUpDoodad : MonoBehaviour
                         character.GetComponent<HoverAnimation>().amplitude = 0;
                         character.GetComponent<HoverAnimation>().frequency = 0;
                     }
+                    // Starts a screen width plus 200 beyond the side: with Screen.width 1080 a
+                    // Left fly-in starts at x = -1280 and ends at the stored local position.
+                    yield return FiberAnimation.MoveLocalTransform(characterPivot.transform, new Vector3(Screen.width * flyInModifier + 200 * flyInModifier, targetPos.y, targetPos.z), targetPos);
 
                     PlayRandomAnimation(); //The flying Animation
 

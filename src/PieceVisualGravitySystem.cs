@@ -218,6 +218,8 @@ public class PieceVisualGravitySystem : ECS.System {
         }
 
         private void CalculatePaths() {
+            gravityPathNodes.Clear();
+            paths.Clear();
             for (int i = 0; i < Entities.Count; i++) {
                 Entity entity = Entities[i];
                 Cell cell = entity.GetComponent<Cell>();
@@ -258,8 +260,7 @@ public class PieceVisualGravitySystem : ECS.System {
         }
 
         public GravityPathNode GetNode(Cell cell) {
-            // Paths and nodes are only appended to and never cleared here before recalculation, so
-            // a second rebuild re-adds cells that are already keys.
+            // Paths and nodes are cleared and rebuilt from the current cells.
             if (isDirty) {
                 isDirty = false;
                 CalculatePaths();

@@ -46,7 +46,7 @@ public class RenderSystem : ECS.System {
         Renderable r = e.GetComponent<Renderable>();
         GameObject gameObject = null;
 		// With pooling, an unknown PrefabId throws a KeyNotFoundException. Without pooling, an
-		// unknown PrefabId silently leaves the entity with no GameObject.
+		// unknown PrefabId leaves the entity with no GameObject, which the system then skips.
 		if (pools != null && UsePooling) {
 			gameObject = pools[r.PrefabId].Instantiate();
 		} else {
@@ -76,6 +76,9 @@ public class RenderSystem : ECS.System {
 
     protected override void EntityRemoved(ECS.Entity e) {
         Renderable renderable = e.GetComponent<Renderable>();
+        if (renderable.GameObject == null) {
+            return;
+        }
 
         if (ObjectDestroyed != null) {
             ObjectDestroyed(renderable.GameObject);
@@ -109,6 +112,9 @@ public class RenderSystem : ECS.System {
     /// </summary>
     void AlignEntity(ECS.Entity entity) {
         Renderable renderable = entity.GetComponent<Renderable>();
+        if (renderable.GameObject == null) {
+            return;
+        }
         Transform transform = renderable.Transform;
         Vector3 pos = transform.localPosition;
         Transform2d transform2D = entity.GetComponent<Transform2d>();

@@ -20,8 +20,9 @@ public class SpineParticleEmissionController : MonoBehaviour
             var track = spine.state.GetCurrent(0);
             if(track != null)
             {
-                // Subscribes to track 0's current entry every frame. TrackOnEvent unsubscribes
-                // after the next event.
+                // Subscribes to track 0's current entry once, however many frames it plays.
+                // TrackOnEvent unsubscribes after the next event.
+                track.Event -= TrackOnEvent;
                 track.Event += TrackOnEvent;
             }
         }

@@ -39,6 +39,12 @@ public class SplinePiles : MonoBehaviour {
         UpdateMesh();
     }
 
+    // Edit mode runs too, where Destroy is not allowed; the next Update makes a new mesh.
+    void OnDisable()
+    {
+        DestroyImmediate(mesh);
+    }
+
     void UpdateSpline()
     {
         if (spline == null)
@@ -52,10 +58,10 @@ public class SplinePiles : MonoBehaviour {
         }
 
         nodesRoot.GetComponentsInChildren<Transform>(transforms);
-        // Index 0 is nodesRoot itself. Only active children become nodes, and actorPivot is
-        // excluded.
+        // Index 0 is nodesRoot itself. Only active children become nodes, and actorPivot and its
+        // children are excluded.
         transforms.RemoveAt(0);
-        transforms.Remove(actorPivot);
+        transforms.RemoveAll(t => t.IsChildOf(actorPivot));
         spline.Nodes.Clear();
 
         for (int i = 0; i < transforms.Count; i++)

@@ -20,6 +20,11 @@ public class SpreadableMesh : MonoBehaviour
 		EnsureMesh();
 	}
 
+	private void OnDestroy()
+	{
+		Destroy(mesh);
+	}
+
 	private void EnsureMesh()
 	{
 		if (mesh != null)
@@ -144,8 +149,7 @@ public class SpreadableMesh : MonoBehaviour
 
 	/// <summary>
 	/// Builds a triangle fan around center. With segments = 2, t is 1/3 and the fan gets center,
-	/// p0, p0, p0 + 1/3 of the way, p1, p1, p1 + 1/3, p2. The first lerp step repeats its start
-	/// point, so each fan has a zero-area triangle.
+	/// p0, p0 + 1/3 of the way, p0 + 2/3, p1, p1 + 1/3, p1 + 2/3, p2.
 	/// </summary>
 	private void CreateCorner(Vector2 center, Vector2 p0, Vector2 p1, Vector2 p2, int segments, bool bend)
 	{
@@ -160,7 +164,7 @@ public class SpreadableMesh : MonoBehaviour
 		float t = 1f / (segments + 1);
 		for (int i = 0; i < segments; i++)
 		{
-			meshBuilder.vertices.Add(Vector2.Lerp(p0, p1, i * t));
+			meshBuilder.vertices.Add(Vector2.Lerp(p0, p1, (i + 1) * t));
 			meshBuilder.colors.Add(new Color(1f, 0f, 0f, 0f));
 		}
 
@@ -169,7 +173,7 @@ public class SpreadableMesh : MonoBehaviour
 
 		for (int i = 0; i < segments; i++)
 		{
-			meshBuilder.vertices.Add(Vector2.Lerp(p1, p2, i * t));
+			meshBuilder.vertices.Add(Vector2.Lerp(p1, p2, (i + 1) * t));
 			meshBuilder.colors.Add(new Color(1f, 0f, 0f, 0f));
 		}
 
@@ -195,13 +199,12 @@ public class SpreadableMesh : MonoBehaviour
 
 		if (bend)
 		{
-			// Bending moves every boundary vertex to unit distance from center, but stores it as
-			// an offset from center, not as an absolute position.
+			// Bending moves every boundary vertex to unit distance from center.
 			for (int i = 0; i < vertexCount - 1; i++)// except center
 			{
 				int currVertex = vertexBegin + 1 + i;
 				Vector2 temp = meshBuilder.vertices[currVertex] - (Vector3)center;
-				meshBuilder.vertices[currVertex] = temp.normalized;
+				meshBuilder.vertices[currVertex] = center + temp.normalized;
 			}
 		}
 	}

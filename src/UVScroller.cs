@@ -13,4 +13,8 @@ public class UVScroller : UnityEngine.MonoBehaviour {
         scrollOffset += scrollSpeed * UnityEngine.Time.deltaTime;
         material.SetTextureOffset("_MainTex", scrollOffset);
 	}
+
+    void OnDestroy() {
+        Destroy(material);
+    }
 }

@@ -45,6 +45,16 @@ namespace UnityEngine {
             return children[index];
         }
 
+        /// <summary>True for the transform itself and for any transform below it.</summary>
+        public bool IsChildOf(Transform parent) {
+            for (Transform t = this; t != null; t = t.parentRef) {
+                if (t == parent) {
+                    return true;
+                }
+            }
+            return false;
+        }
+
         public void SetParent(Transform parent) {
             SetParent(parent, true);
         }

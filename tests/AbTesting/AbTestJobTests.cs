@@ -165,7 +165,10 @@ public class AbTestJobTests : IDisposable
 
         WriteCloud(new ArrayList { Test("bundles", BundlesHash, false) });
         Send(ScheduledFeatures);
+        Assert.NotEmpty(Send(ScheduledFeatures));
 
+        WriteCloud(new ArrayList { Test("bundles", BundlesHash, false) }, new Hashtable { { ScheduledFeatures, new ArrayList() } });
+        Send(ScheduledFeatures);
         Assert.Empty(Send(ScheduledFeatures));
     }
 

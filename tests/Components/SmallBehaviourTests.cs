@@ -139,5 +139,14 @@ namespace Tests.Components {
             Assert.Equal(new Vector2(600, 300), wide.Size);
             Assert.True(wide.transform.localPosition == new Vector3(0, 0, 5));
         }
+
+        [Fact]
+        public void GoalCharacterWithoutSpinePlaysNoAntagonistAnimation() {
+            CollectGoalCharacter character = Add<CollectGoalCharacter>("character");
+            Set(character, "antagonistCompletedAnimation", "completed");
+            Set(character, "antagonistExitedAnimation", "exited");
+
+            Assert.Null(Record.Exception(() => character.PlayAntagonistCompletedAnimation(1f)));
+        }
     }
 }

@@ -21,6 +21,7 @@ namespace Tests.Components {
             }
             Transform actor = new GameObject("actor").transform;
             actor.SetParent(nodes, false);
+            new GameObject("sprite").transform.SetParent(actor, false);
             GameObject o = new GameObject("piles");
             MeshFilter filter = o.AddComponent<MeshFilter>();
             SplinePiles piles = o.AddComponent<SplinePiles>();

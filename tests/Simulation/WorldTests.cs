@@ -72,6 +72,31 @@ namespace Tests.Simulation
         }
 
         /// <summary>
+        /// Without pooling, a piece whose prefab id the database lacks gets no object, and the
+        /// render system skips it each frame and when it is removed, while others are drawn.
+        /// </summary>
+        [Fact]
+        public void RenderSystemSkipsAPieceWhosePrefabIsMissing()
+        {
+            EngineLoop.Reset();
+            World world = new World();
+            world.CreateSystem<RenderSystem>().Database = Resources.Load<EntityPrefabDatabase>("Entities/EntityPrefabDatabase");
+            Entity missing = world.CreateEntity();
+            missing.AddComponent<Transform2d>();
+            missing.AddComponent<Renderable>().PrefabId = "Missing";
+            Entity cookie = world.CreateEntity();
+            cookie.AddComponent<Transform2d>().Position = new Vector2(10, 20);
+            cookie.AddComponent<Renderable>().PrefabId = "Cookie";
+
+            world.Update(Board.Dt);
+            missing.Remove();
+            world.Update(Board.Dt);
+
+            Assert.Null(missing.GetComponent<Renderable>().GameObject);
+            Assert.True(cookie.GetComponent<Renderable>().Transform.localPosition.x == 10);
+        }
+
+        /// <summary>
         /// One column of four rows with no cell in row 1: the gap counts two units of fall, so the
         /// bottom cell's piece, far from it, starts one unit back, at the gap's row.
         /// </summary>
@@ -106,6 +131,19 @@ namespace Tests.Simulation
                 world.Update(Board.Dt);
             Assert.Equal(camera.LogicToVisual(new Point(0, 0)), falling.Position);
             Assert.Equal(camera.LogicToVisual(new Point(0, 3)), spawned.Position);
+
+            // A cell added in the gap rebuilds the paths for the next piece.
+            Entity gap = world.CreateEntity();
+            gap.AddComponent<BoardPosition>().Position = new Point(0, 1);
+            Cell gapCell = gap.AddComponent<Cell>();
+            gapCell.Up = cells[1].Entity;
+            gapCell.Down = cells[2].Entity;
+            cells[1].Down = gap;
+            cells[2].Up = gap;
+            Transform2d filling = Piece(world, gapCell, camera.LogicToVisual(new Point(0, 2)), 0);
+            for (int i = 0; i < 300; i++)
+                world.Update(Board.Dt);
+            Assert.Equal(camera.LogicToVisual(new Point(0, 1)), filling.Position);
         }
 
         private static Transform2d Piece(World world, Cell cell, Vector2 position, int spawnedIndex)

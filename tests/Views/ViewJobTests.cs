@@ -136,8 +136,8 @@ public class ViewJobTests
         Assert.True(!portrait.activeSelf && landscape.activeSelf);
         Assert.True(EngineLoop.Find("LoadingScreenView/LandscapeLabel").activeSelf);
         Assert.Equal(3, state.View.GetDisplaySecondsForLevelProgress(0));
-        Assert.Equal(3, state.View.GetDisplaySecondsForLevelProgress(10));
-        Assert.Equal(4, state.View.GetDisplaySecondsForLevelProgress(11));
+        Assert.Equal(3, state.View.GetDisplaySecondsForLevelProgress(9));
+        Assert.Equal(4, state.View.GetDisplaySecondsForLevelProgress(10));
         Assert.Equal(5, state.View.GetDisplaySecondsForLevelProgress(1000));
     }
 
@@ -194,17 +194,22 @@ public class ViewJobTests
     public void C1_DoodadShowsItsBubbleOnAClickWhileLockedThenUnlocksAndAnimates()
     {
         GameObject doodad = Object.Instantiate(Resources.Load<GameObject>("Map/MapPowerUpDoodad"));
+        ViewTestHost.Frames(1);
         doodad.GetComponent<UIButton>().Click();
         ViewTestHost.Frames(1);
         Transform bubble = doodad.transform.Find("SpeechBubble");
         Assert.True(bubble.gameObject.activeSelf);
         Assert.Equal(160f, bubble.position.x);
         Assert.Equal("9", bubble.Find("Level").GetComponent<UILabel>().text);
-        Assert.False(doodad.transform.Find("QuestionMark").gameObject.activeSelf);
+        Assert.True(doodad.transform.Find("QuestionMark").gameObject.activeSelf);
 
-        SkeletonAnimation character = doodad.transform.Find("Pivot/Character").GetComponent<SkeletonAnimation>();
+        PlayerPrefs.SetInt("MapUnlockedFeatureDailyQuests", 1);
+        GameObject unlocked = Object.Instantiate(Resources.Load<GameObject>("Map/MapPowerUpDoodad"));
+        ViewTestHost.Frames(1);
+        Assert.False(unlocked.transform.Find("QuestionMark").gameObject.activeSelf);
+        SkeletonAnimation character = unlocked.transform.Find("Pivot/Character").GetComponent<SkeletonAnimation>();
         character.AnimationState.SetAnimation(0, "idle", true);
-        doodad.GetComponent<UIButton>().Click();
+        unlocked.GetComponent<UIButton>().Click();
         Assert.NotEqual("idle", character.AnimationName);
         ViewTestHost.Frames(40);
         Assert.False(bubble.gameObject.activeSelf);

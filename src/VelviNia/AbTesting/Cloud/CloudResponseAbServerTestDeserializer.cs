@@ -9,13 +9,12 @@ namespace VelviNia.AbTesting.Cloud
     public class CloudResponseAbServerTestDeserializer : ICloudResponseAbServerTestDeserializer
     {
         /// <summary>
-        /// With no "abTests" key this returns an empty list rather than null, so the listener still
-        /// looks for ended tests.
+        /// With no "abTests" key this returns null, so the listener keeps the stored tests.
         /// </summary>
         public List<AbServerTest> GetAbServerTests(Hashtable metaData, string endPoint)
         {
             if (!metaData.ContainsKey("abTests"))
-                return new List<AbServerTest>();
+                return null;
 
             var abServerTests = JsonSerializer.ArrayListToGenericList<AbServerTest>((ArrayList)metaData["abTests"]);
 

@@ -71,7 +71,11 @@ namespace VelviNia.AbTesting.Handling
 
         {
 
-            byte[] bs = SHA256.Create().ComputeHash(Encoding.UTF8.GetBytes(input));
+            byte[] bs;
+            using (SHA256 sha256 = SHA256.Create())
+            {
+                bs = sha256.ComputeHash(Encoding.UTF8.GetBytes(input));
+            }
             var sb = new StringBuilder(bs.Length * 2);
 
             foreach (byte b in bs)
