@@ -321,7 +321,10 @@ public class BoosterLogicClearRandom : BoosterLogic
                     // hitIndex indexes hitSounds, which must therefore hold at least three
                     // entries.
                     this.hitSounds[hitIndex].Play();
-                    targetHittable.Hit(Hittable.HitType.Power);
+                    if (!targetHittable.Entity.IsRemoved)
+                    {
+                        targetHittable.Hit(Hittable.HitType.Power);
+                    }
                 }),
                 FiberAnimation.Animate(delayBeforeHit, (t) =>
                 {
