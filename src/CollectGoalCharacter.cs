@@ -316,8 +316,8 @@ public class CollectGoalCharacter : MonoBehaviour
     }
 
     /// <summary>
-    /// Does nothing when no completed animation or no Spine component is set. If an exit animation is set, it is queued
-    /// after the delay, and idle resumes once the exit has played.
+    /// Does nothing when no completed animation or no Spine component is set. If an exit
+    /// animation is set, it is queued after the delay, and idle resumes once the exit has played.
     /// </summary>
     public void PlayAntagonistCompletedAnimation(float delayBeforeExit)
     {
