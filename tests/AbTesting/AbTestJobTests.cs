@@ -12,7 +12,7 @@ using VelviNia.Foundation;
 using Xunit;
 
 /// <summary>
-/// Jobs A1-A5: the A/B-testing module as the game's start (Boot) joins it, answered by the cloud
+/// The A/B-testing module as the game's start (Boot) joins it, answered by the cloud
 /// stand-in from a data file.
 /// </summary>
 [Collection("Engine")]
@@ -100,7 +100,7 @@ public class AbTestJobTests : IDisposable
     }
 
     [Fact]
-    public void A1_RefreshAtBootAndOnForeground()
+    public void RefreshAtBootAndOnForeground()
     {
         new PersistableStateHandler().AddActivatedAbTest(JsonSerializer.HashtableToObject<AbTest>(Test("old", BundlesHash, false, true, 2)));
         WriteCloud(new ArrayList { Test("control", BundlesHash, true), Test("bundles", BundlesHash, false), Test("unknown", "0123", false), Test("bundles", BundlesHash, false) });
@@ -124,7 +124,7 @@ public class AbTestJobTests : IDisposable
     }
 
     [Fact]
-    public void A2_ResponderActivatesReadsMetaDataConvertsAndDeactivates()
+    public void ResponderActivatesReadsMetaDataConvertsAndDeactivates()
     {
         WriteCloud(new ArrayList { Test("bundles", BundlesHash, false) });
         AnalyticsCollector analytics = Start();
@@ -146,7 +146,7 @@ public class AbTestJobTests : IDisposable
     }
 
     [Fact]
-    public void A3_ServerTestsStoredPerEndPointAndSentBack()
+    public void ServerTestsStoredPerEndPointAndSentBack()
     {
         Hashtable serverTest = new Hashtable { { "testId", "halloween" }, { "groupId", "early" }, { "publishId", "publish-h" }, { "scheduledFeature", "halloween" } };
         WriteCloud(new ArrayList { Test("bundles", BundlesHash, false) }, new Hashtable { { ScheduledFeatures, new ArrayList { serverTest } } });
@@ -173,7 +173,7 @@ public class AbTestJobTests : IDisposable
     }
 
     [Fact]
-    public void A4_StoreBundlesTypeIdAndMoreOffersClick()
+    public void StoreBundlesTypeIdAndMoreOffersClick()
     {
         string expected = Sha256("1Store Bundles" + new MetaDataDefinitionGenerator().GetDefinition<StoreBundlesMetaData>());
         WriteCloud(new ArrayList { Test("bundles", expected, false) });
@@ -188,7 +188,7 @@ public class AbTestJobTests : IDisposable
     }
 
     [Fact]
-    public void A5_StatePersistsAndIsReadBack()
+    public void StatePersistsAndIsReadBack()
     {
         WriteCloud(new ArrayList { Test("control", BundlesHash, true), Test("bundles", BundlesHash, false), Test("unknown", "0123", false) });
         Start();

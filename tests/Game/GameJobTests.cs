@@ -5,13 +5,13 @@ using VelviNia.PuzzleGame.PiggyBank;
 using Xunit;
 
 /// <summary>
-/// Jobs G1-G4: the game screen that the game's start opens, played as a player does.
+/// The game screen that the game's start opens, played as a player does.
 /// </summary>
 [Collection("Engine")]
 public class GameJobTests
 {
     [Fact]
-    public void G1_IntroTapsGroupsLoneTapsHintsAndMerges()
+    public void IntroTapsGroupsLoneTapsHintsAndMerges()
     {
         GameView game = GamePlayer.Start();
         ViewTestHost.Frames(2);
@@ -64,7 +64,7 @@ public class GameJobTests
     }
 
     [Fact]
-    public void G2_PlayingToTheGoalsWinsThroughLogoAftermathAndResults()
+    public void PlayingToTheGoalsWinsThroughLogoAftermathAndResults()
     {
         GameView game = GamePlayer.Start();
         UIViewManager.UIViewState state = GamePlayer.GameState;
@@ -94,7 +94,7 @@ public class GameJobTests
     }
 
     [Fact]
-    public void G3_OutOfMovesSpendsTheLifeSaverMovesThenOffersFiveMoreThenFails()
+    public void OutOfMovesSpendsTheLifeSaverMovesThenOffersFiveMoreThenFails()
     {
         GamePlayer.Start();
         PlayerPrefs.SetInt("HotStreakProgress", 3);
@@ -131,7 +131,7 @@ public class GameJobTests
     }
 
     [Fact]
-    public void G4_PauseButtonAndForegroundOpenThePauseMenu()
+    public void PauseButtonAndForegroundOpenThePauseMenu()
     {
         GameView game = GamePlayer.Start();
         GamePlayer.Settle();

@@ -9,7 +9,7 @@ using VelviNia.Foundation;
 using Xunit;
 
 /// <summary>
-/// Jobs S1-S8 and C1: the screens shown through UIViewManager after the game's start, clicked as a
+/// The screens shown through UIViewManager after the game's start, clicked as a
 /// user does.
 /// </summary>
 [Collection("Engine")]
@@ -28,7 +28,7 @@ public class ViewJobTests
     }
 
     [Fact]
-    public void S1_DailyQuestPopupsShowTheirTextsAndCloseOnTheirButtons()
+    public void DailyQuestPopupsShowTheirTextsAndCloseOnTheirButtons()
     {
         UIViewManager.UIViewStateGeneric<DailyQuestInfoDaysView> info;
         Show(out info, 3);
@@ -52,7 +52,7 @@ public class ViewJobTests
     }
 
     [Fact]
-    public void S2_LevelRushEndedClosesOnDismiss()
+    public void LevelRushEndedClosesOnDismiss()
     {
         UIViewManager.UIViewStateGeneric<LevelRushEndedView> state;
         Show(out state);
@@ -61,7 +61,7 @@ public class ViewJobTests
     }
 
     [Fact]
-    public void S3_TheLivesOverlaysLifeButtonClosesGetMoreLifeOnlyWhileItHasTheFocus()
+    public void TheLivesOverlaysLifeButtonClosesGetMoreLifeOnlyWhileItHasTheFocus()
     {
         UIViewManager.UIViewStateGeneric<GetMoreLifeView> below;
         Show(out below);
@@ -78,7 +78,7 @@ public class ViewJobTests
     }
 
     [Fact]
-    public void S4_FeedbackKeyboardDoneSendsTheTextThenClosesEnteredAndCancelClosesCancelled()
+    public void FeedbackKeyboardDoneSendsTheTextThenClosesEnteredAndCancelClosesCancelled()
     {
         UIViewManager.UIViewStateGeneric<FeedbackKeyboardView> state;
         Show(out state);
@@ -98,7 +98,7 @@ public class ViewJobTests
     }
 
     [Fact]
-    public void S5_GiftShowsTheRewardsAndOneClaimAnimatesThenClosesWithOne()
+    public void GiftShowsTheRewardsAndOneClaimAnimatesThenClosesWithOne()
     {
         ItemAmount reward = new ItemAmount();
         reward.ItemId = 2;
@@ -121,7 +121,7 @@ public class ViewJobTests
     }
 
     [Fact]
-    public void S6_LoadingScreenShowsTheNextImageByOrientationAndTimesByLevel()
+    public void LoadingScreenShowsTheNextImageByOrientationAndTimesByLevel()
     {
         UIViewManager.UIViewStateGeneric<LoadingScreenView> state;
         Show(out state);
@@ -142,7 +142,7 @@ public class ViewJobTests
     }
 
     [Fact]
-    public void S7_HotStreakProgressShowsTheMovesStreakAndPlaysTheTierAndTimer()
+    public void HotStreakProgressShowsTheMovesStreakAndPlaysTheTierAndTimer()
     {
         PlayerPrefs.SetInt("HotStreakProgress", 3);
         UIViewManager.UIViewStateGeneric<CCBHotStreakProgressView> state;
@@ -160,7 +160,7 @@ public class ViewJobTests
     }
 
     [Fact]
-    public void S8_ShopShowsBundlesBuysUnpaidOpensVipAndLogsMoreOffers()
+    public void ShopShowsBundlesBuysUnpaidOpensVipAndLogsMoreOffers()
     {
         string folder = Path.Combine(Path.GetTempPath(), "views-" + System.Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(folder);
@@ -191,7 +191,7 @@ public class ViewJobTests
     }
 
     [Fact]
-    public void C1_DoodadShowsItsBubbleOnAClickWhileLockedThenUnlocksAndAnimates()
+    public void DoodadShowsItsBubbleOnAClickWhileLockedThenUnlocksAndAnimates()
     {
         GameObject doodad = Object.Instantiate(Resources.Load<GameObject>("Map/MapPowerUpDoodad"));
         ViewTestHost.Frames(1);
