@@ -25,11 +25,10 @@ namespace VelviNia.RuntimeTools
         public static string AssetPathToUniqueIdentifier(string assetPath)
         {
             var extensionIndex = assetPath.LastIndexOf('.');
-            var extensionSplit = extensionIndex < 0 ? assetPath : assetPath.Substring(0, extensionIndex);
+            var pathWithoutExtension = extensionIndex < 0 ? assetPath : assetPath.Substring(0, extensionIndex);
             // Separators and colons become underscores: "Assets/UI/Menu.prefab" gives
             // "Assets_UI_Menu".
-            extensionSplit = extensionSplit.Replace('/', '_').Replace('\\', '_').Replace(':', '_');
-            return extensionSplit;
+            return pathWithoutExtension.Replace('/', '_').Replace('\\', '_').Replace(':', '_');
         }
     }
 }

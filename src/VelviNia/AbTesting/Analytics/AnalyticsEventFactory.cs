@@ -8,17 +8,17 @@ namespace VelviNia.AbTesting.Analytics
     /// </summary>
     public class AnalyticsEventFactory : IAnalyticsEventFactory
     {
-        public AbTestReceivedEvent BuildAbTestReceivedEvent(AbTest abTest, string testTypeClient)
+        public AbTestReceivedEvent BuildAbTestReceivedEvent(AbTest abTest, string testType)
         {
-            return new AbTestReceivedEvent(abTest, testTypeClient);
+            return new AbTestReceivedEvent(abTest, testType);
         }
 
         /// <summary>
         /// The server overload also fills the asset bundle, scheduled feature and config ids.
         /// </summary>
-        public AbTestReceivedEvent BuildAbTestReceivedEvent(AbServerTest abServerTest, string testTypeServer)
+        public AbTestReceivedEvent BuildAbTestReceivedEvent(AbServerTest abServerTest, string testType)
         {
-            return new AbTestReceivedEvent(abServerTest, testTypeServer);
+            return new AbTestReceivedEvent(abServerTest, testType);
         }
 
         public AbTestActivatedEvent BuildAbTestActivatedEvent(AbTest abTest)
@@ -29,9 +29,9 @@ namespace VelviNia.AbTesting.Analytics
         /// <summary>
         /// The second argument becomes the event's deactivation reason.
         /// </summary>
-        public AbTestDeactivatedEvent BuildAbTestDeactivatedEvent(AbTest abTest, string endedByServer)
+        public AbTestDeactivatedEvent BuildAbTestDeactivatedEvent(AbTest abTest, string deactivationReason)
         {
-            return new AbTestDeactivatedEvent(abTest, endedByServer);
+            return new AbTestDeactivatedEvent(abTest, deactivationReason);
         }
 
         public AbTestConversionEvent BuildAbTestConversionEvent(AbTest abTest, string conversionDescription)

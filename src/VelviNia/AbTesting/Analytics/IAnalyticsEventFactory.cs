@@ -7,13 +7,13 @@ namespace VelviNia.AbTesting.Analytics
 		/// <summary>
 		/// Overloads split client AbTest from server AbServerTest, each with its own type string.
 		/// </summary>
-		AbTestReceivedEvent BuildAbTestReceivedEvent(AbTest abTest, string testTypeClient);
-		AbTestReceivedEvent BuildAbTestReceivedEvent(AbServerTest abServerTest, string testTypeServer);
+		AbTestReceivedEvent BuildAbTestReceivedEvent(AbTest abTest, string testType);
+		AbTestReceivedEvent BuildAbTestReceivedEvent(AbServerTest abServerTest, string testType);
 		AbTestActivatedEvent BuildAbTestActivatedEvent(AbTest abTest);
 		/// <summary>
-		/// endedByServer is passed as a string, not a bool.
+		/// deactivationReason is passed as a string, not a bool.
 		/// </summary>
-		AbTestDeactivatedEvent BuildAbTestDeactivatedEvent(AbTest abTest, string endedByServer);
+		AbTestDeactivatedEvent BuildAbTestDeactivatedEvent(AbTest abTest, string deactivationReason);
 		AbTestConversionEvent BuildAbTestConversionEvent(AbTest abTest, string conversionDescription);
 	}
 }

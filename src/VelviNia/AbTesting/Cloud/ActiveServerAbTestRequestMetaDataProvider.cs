@@ -45,7 +45,7 @@ namespace VelviNia.AbTesting.Cloud
                 if (test.EndPointUrl != endPoint)
                     continue;
 
-                var obj = new Hashtable
+                var testHashtable = new Hashtable
                           {
                               {"testId", test.AbTestId},
                               {"groupId", test.AbTestGroupId},
@@ -54,7 +54,7 @@ namespace VelviNia.AbTesting.Cloud
                               {"assetbundle", test.AssetBundle},
                               {"scheduledFeature", test.ScheduledFeature},
                           };
-                array.Add(obj);
+                array.Add(testHashtable);
             }
 
             return array;

@@ -30,8 +30,7 @@ namespace VelviNia.AbTesting.Cloud
         /// </summary>
         public ICloudRequest<List<AbTest>> GetAbTestsRequest()
         {
-            var abTestRequest = new GetAbTestsRequest(cloudInterfaceBase, targetingParameterFactory, persistableStateHandler, abTestListenerRegistry);
-            return abTestRequest;
+            return new GetAbTestsRequest(cloudInterfaceBase, targetingParameterFactory, persistableStateHandler, abTestListenerRegistry);
         }
     }
 }

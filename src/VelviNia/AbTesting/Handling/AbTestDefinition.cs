@@ -71,14 +71,14 @@ namespace VelviNia.AbTesting.Handling
 
         {
 
-            byte[] bs;
+            byte[] hashBytes;
             using (SHA256 sha256 = SHA256.Create())
             {
-                bs = sha256.ComputeHash(Encoding.UTF8.GetBytes(input));
+                hashBytes = sha256.ComputeHash(Encoding.UTF8.GetBytes(input));
             }
-            var sb = new StringBuilder(bs.Length * 2);
+            var sb = new StringBuilder(hashBytes.Length * 2);
 
-            foreach (byte b in bs)
+            foreach (byte b in hashBytes)
             {
                 sb.Append(b.ToString("x2"));
             }

@@ -45,8 +45,7 @@ namespace VelviNia.AbTesting.Handling
             }
 
             var metaDataHashtable = abTest.Group.MetaData;
-            var metaData = JsonSerializer.HashtableToObject<T>(metaDataHashtable);
-            return metaData;
+            return JsonSerializer.HashtableToObject<T>(metaDataHashtable);
         }
 
         public bool IsTestActive()

@@ -37,11 +37,11 @@ namespace VelviNia.AbTesting.Models
 
         private bool IsIdRegistered(IAbTestListener listener)
         {
-            foreach (var respond in responders)
+            foreach (var responder in responders)
             {
-                var id = listener.GetAbTestDefinition().GetTypeId();
-                var id2 = respond.GetAbTestDefinition().GetTypeId();
-                if (id == id2)
+                var typeId = listener.GetAbTestDefinition().GetTypeId();
+                var registeredTypeId = responder.GetAbTestDefinition().GetTypeId();
+                if (typeId == registeredTypeId)
                 {
                     return true;
                 }
@@ -68,12 +68,12 @@ namespace VelviNia.AbTesting.Models
 
         public List<string> GetSupportedAbTestTypeIds()
         {
-            var types = new List<string>();
+            var typeIds = new List<string>();
             foreach (var responder in responders)
             {
-                types.Add(responder.GetAbTestDefinition().GetTypeId());
+                typeIds.Add(responder.GetAbTestDefinition().GetTypeId());
             }
-            return types;
+            return typeIds;
         }
 
         /// <summary>

@@ -307,7 +307,7 @@ namespace VelviNia.AbTesting.Models
         private bool IsTestActive(AbTest abTest)
         {
             var tests = persistableStateHandler.GetActiveTests();
-            return tests.Find((test1 => test1.Id == abTest.Id)) != null;
+            return tests.Find((test => test.Id == abTest.Id)) != null;
         }
     }
 }
