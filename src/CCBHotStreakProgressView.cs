@@ -143,7 +143,7 @@ public class CCBHotStreakProgressView : HotStreakProgressView
 			}
 
 			// Refreshes once per second and ends only when the fiber is stopped.
-			yield return FiberHelper.Wait(1f, (FiberHelper.WaitFlag)0);
+			yield return FiberHelper.Wait(1f, FiberHelper.WaitFlag.None);
 		}
 	}
 }

@@ -60,7 +60,7 @@ public class CollectGoalAnimator : MonoBehaviour
 	/// <param name="isLast">If set to <c>true</c> the collected entity is the last one to complete a goal.</param>
 	/// <param name="goalReached">If set to <c>true</c> the number of collected entities exceeds the number of entities required to complete a goal</param>
 	/// <param name="streakIndex">The collect index of the current collect streak</param>
-	protected virtual void CollectEnded(ECS.Entity e, CollectGoal goal, bool isLast, bool animtorGoalReached, bool goalReached, int streakIndex) { }
+	protected virtual void CollectEnded(ECS.Entity e, CollectGoal goal, bool isLast, bool animatorGoalReached, bool goalReached, int streakIndex) { }
 
 	/// <summary>
 	/// Callback while an entity is moving towards the animator

@@ -225,7 +225,7 @@ public class GameView : UIView
         if (piggyBankStateController.IsActive())
         {
             piggyBankGameSessionController = ManagerRepository.Get<PiggyBankSystem>().ControllerFactory.CreateGameSessionController();
-            PiggyBankProvider piggyBankProvider = (PiggyBankProvider) piggyBankGameSessionController.Provider;
+            PiggyBankProvider piggyBankProvider = piggyBankGameSessionController.Provider;
             piggyBankProvider.RegisterLevelSession(session);
         }
     }

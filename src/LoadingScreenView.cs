@@ -71,7 +71,6 @@ public class LoadingScreenView : UIView
 	public int GetDisplaySecondsForLevelProgress(int level)
 	{
 		var loadingScreensConfig = Synetro.ConfigurationManager.Get<LoadingScreensConfig>();
-		int inMillis = loadingScreensConfig.DisplaySecondsForLevelProgress(level);
-		return inMillis;
+		return loadingScreensConfig.DisplaySecondsForLevelProgress(level);
 	}
 }

@@ -34,7 +34,7 @@ public class SpineParticleEmissionController : MonoBehaviour
         {
             StartEmission();
         }
-        else if(_event.Data.name == EndEvent)
+        else if(_event.Data.Name == EndEvent)
         {
             StopEmission();
         }
