@@ -61,17 +61,17 @@ public class CageSystem : ECS.System {
       if (ce == cellElement)
         continue;
 
-        var cageEntity = ce.Entity;
-        if (cageEntity.GetComponent<Matchable>() != null)
-          cageEntity.SetComponentEnabled<Matchable>(false);
-        if (cageEntity.GetComponent<Gravity>() != null)
-          cageEntity.SetComponentEnabled<Gravity>(false);
-        if (cageEntity.GetComponent<Hittable>() != null)
-          cageEntity.SetComponentEnabled<Hittable>(false);
+        var elementEntity = ce.Entity;
+        if (elementEntity.GetComponent<Matchable>() != null)
+          elementEntity.SetComponentEnabled<Matchable>(false);
+        if (elementEntity.GetComponent<Gravity>() != null)
+          elementEntity.SetComponentEnabled<Gravity>(false);
+        if (elementEntity.GetComponent<Hittable>() != null)
+          elementEntity.SetComponentEnabled<Hittable>(false);
         // The cage takes the first Colorable found among the other elements; later ones are
         // ignored.
         if (colorable == null)
-          colorable = cageEntity.GetComponent<Colorable>();
+          colorable = elementEntity.GetComponent<Colorable>();
     }
     // set Colorable with color of colorable
     if (colorable != null && cellElement.Entity.GetComponent<Colorable>()==null) {
@@ -83,13 +83,13 @@ public class CageSystem : ECS.System {
     // Re-enables every element in the cell, including any that were disabled before the cage
     // arrived.
     foreach (CellElement ce in cell.Elements) {
-      var cageEntity = ce.Entity;
-      if (cageEntity.GetComponent<Matchable>() != null)
-        cageEntity.SetComponentEnabled<Matchable>(true);
-      if (cageEntity.GetComponent<Gravity>() != null)
-        cageEntity.SetComponentEnabled<Gravity>(true);
-      if (cageEntity.GetComponent<Hittable>() != null)
-        cageEntity.SetComponentEnabled<Hittable>(true);
+      var elementEntity = ce.Entity;
+      if (elementEntity.GetComponent<Matchable>() != null)
+        elementEntity.SetComponentEnabled<Matchable>(true);
+      if (elementEntity.GetComponent<Gravity>() != null)
+        elementEntity.SetComponentEnabled<Gravity>(true);
+      if (elementEntity.GetComponent<Hittable>() != null)
+        elementEntity.SetComponentEnabled<Hittable>(true);
     }
   }
 }

@@ -283,10 +283,10 @@ public class CollectGoalCharacter : MonoBehaviour
             // Idle starts one mix duration before the clip ends, so the crossfade finishes as the
             // clip does. Dividing by timeScale turns clip time into real time: a 2 s clip with a
             // 0.2 s mix at timeScale 2 gives 0.9 s.
-            float finalValue = track.endTime - spine.AnimationState.Data.DefaultMix;
-            finalValue = finalValue / timeScale;
+            float idleDelay = track.endTime - spine.AnimationState.Data.DefaultMix;
+            idleDelay = idleDelay / timeScale;
             
-            PlayIdleAnimation(finalValue);
+            PlayIdleAnimation(idleDelay);
         }
         if (AnimationStarted != null)
         {

@@ -120,12 +120,12 @@ public class GameViewIntro : MonoBehaviour
 
 		yield return Animate(cameraCurve, t =>
 			{
-				var a = Vector3.LerpUnclamped(sourcePosition, targetPosition, t);
+				var lerpedPosition = Vector3.LerpUnclamped(sourcePosition, targetPosition, t);
 				// Only x and y follow the zoomed camera; the view camera keeps its own z.
-				var b = viewCamera.transform.position;
-				b.x = a.x;
-				b.y = a.y;
-				viewCamera.transform.position = b;
+				var cameraPosition = viewCamera.transform.position;
+				cameraPosition.x = lerpedPosition.x;
+				cameraPosition.y = lerpedPosition.y;
+				viewCamera.transform.position = cameraPosition;
 				viewCamera.orthographicSize = sourceZoom + (targetZoom - sourceZoom) * t;
 			});
 	}

@@ -44,11 +44,11 @@ public class InGameBackground : MonoBehaviour
         Wall.ApplyTexture(wallTexture.texture.Texture, wallTexture.RepeatSize, wallTexture.UIElementHeight);
 
         BackgroundSettings.BackgroundWallDetail wallDetail = null;
-        string details = level.GetBackgroundWallDetailName();
+        string wallDetailName = level.GetBackgroundWallDetailName();
         // The decoration follows the same fallback rule as the textures.
-        if (!String.IsNullOrEmpty(details))
+        if (!String.IsNullOrEmpty(wallDetailName))
         {
-            wallDetail = SingletonAsset<BackgroundSettings>.Instance.GetWallDetail(details);
+            wallDetail = SingletonAsset<BackgroundSettings>.Instance.GetWallDetail(wallDetailName);
         }
         else
         {

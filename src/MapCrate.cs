@@ -76,11 +76,11 @@ public class MapCrate : MonoBehaviour
 
         // A 1-based level number. With notTheLatestLevel it is judged one level back: farthest 5
         // and ShowUntilLevelNumber 5 hides the crate, but 4 < 5 keeps it visible.
-        var levelIdx = progMan.GetFarthestUnlockedLevelHumanNumber();
+        var levelNumber = progMan.GetFarthestUnlockedLevelHumanNumber();
         if (notTheLatestLevel)
-            levelIdx--;
+            levelNumber--;
 
-        spine.gameObject.SetActive(levelIdx < showUntilLevelNumber);
+        spine.gameObject.SetActive(levelNumber < showUntilLevelNumber);
     }
 
     public void Hide()

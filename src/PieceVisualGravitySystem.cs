@@ -340,8 +340,8 @@ public class PieceVisualGravitySystem : ECS.System {
             position = -transform2D.SpawnedIndex;
         } else {
             position = node.Path.GetCellPosition(cellElement.Cell);
-            float y;
-            Vector2 position2D = node.Path.Get2DCoord(position, out y);
+            float scale;
+            Vector2 position2D = node.Path.Get2DCoord(position, out scale);
 
             // If the piece is more than 10 units away from its cell on screen, it starts one unit
             // back and falls into place instead of snapping there.

@@ -148,16 +148,16 @@ public class Spline3 {
 
 		// An open spline gets one curve per adjacent pair. A cyclic one also joins the last node
 		// back to the first.
-		var pointsCount = Cyclic ? Nodes.Count : Nodes.Count - 1;
+		var curveCount = Cyclic ? Nodes.Count : Nodes.Count - 1;
 
 		curves = new List<Curve>();
-		for (int i = 0; i < pointsCount; i++)
+		for (int i = 0; i < curveCount; i++)
 			curves.Add(new Curve());
 
 		fullLength = 0;
 
 		if (!Cyclic) {
-			for (int i = 0; i < pointsCount; i++) {
+			for (int i = 0; i < curveCount; i++) {
 				var nodeFrom = Nodes[i];
 				var nodeTo = Nodes[i + 1];
 				var difference = nodeTo - nodeFrom;
@@ -189,7 +189,7 @@ public class Spline3 {
 				}
 			}
 		} else {
-			for (int i = 0; i < pointsCount; i++) {
+			for (int i = 0; i < curveCount; i++) {
 				var nodeFrom = Nodes[i];
 				var nodeTo = Nodes[GetIndex(i + 1)];
 				var difference = nodeTo - nodeFrom;

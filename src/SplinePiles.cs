@@ -85,18 +85,18 @@ public class SplinePiles : MonoBehaviour {
         spline.CalculateSpline();
         // For example, a RealLength of 10 and a pilePerDistance of 1 give 10 piles. Spacing uses
         // FullLength.
-        int number = Mathf.CeilToInt(spline.RealLength / pilePerDistance);
+        int pileCount = Mathf.CeilToInt(spline.RealLength / pilePerDistance);
         
-        float step = spline.FullLength / number;
+        float step = spline.FullLength / pileCount;
         float uvStep = 1/(float)tileImagesAcross;
-        float stepScale = 1 / (float)number;
+        float stepScale = 1 / (float)pileCount;
         
-        for (int i = 0; i < number; i++)
+        for (int i = 0; i < pileCount; i++)
         {
             float length = i * step;
             // Piles are laid from the spline's end backward, so i = 0 sits at the end.
             Vector3 pos = spline.Evaluate(spline.FullLength - length);
-            float progress = 1-(i / (float)number);
+            float progress = 1-(i / (float)pileCount);
             // Each pile grows as animationProgress passes its progress. With 10 piles and an
             // overlap of 1, the pile at 0.5 scales 0→1 while progress goes 0.5→0.6.
             float scl = Mathf.Clamp01((animationProgress - progress) / (stepScale*overlap));

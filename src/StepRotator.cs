@@ -7,13 +7,13 @@ public class StepRotator : UnityEngine.MonoBehaviour {
 	void Update () {
         zrotate += speed * UnityEngine.Time.deltaTime;
 
-        var val = zrotate;
+        var angle = zrotate;
         // Zero or negative steps turn snapping off and rotate smoothly.
         if (steps > 0) {
-            float quant = 360f / steps;
+            float stepAngle = 360f / steps;
             // Snaps to the nearest multiple of 360/steps, so 12 steps gives 30-degree jumps.
-            val = UnityEngine.Mathf.RoundToInt(val / quant) * quant;
+            angle = UnityEngine.Mathf.RoundToInt(angle / stepAngle) * stepAngle;
         }
-        transform.localRotation = UnityEngine.Quaternion.Euler(0, 0, val);
+        transform.localRotation = UnityEngine.Quaternion.Euler(0, 0, angle);
 	}
 }

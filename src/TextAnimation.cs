@@ -23,13 +23,13 @@ public class TextAnimation : MonoBehaviour {
         }
 
         time += Time.deltaTime;
-        float rtime = Mathf.Repeat(time, duration);
+        float loopedTime = Mathf.Repeat(time, duration);
 
         // The curve maps normalized time to an index. With 3 texts, a value of 0.5 gives 1, and
         // the clamp keeps 1.0 from passing the end.
-        int lindex = Mathf.FloorToInt(curve.Evaluate(rtime / duration) * texts.Length);
-        lindex = Mathf.Clamp(lindex, 0, texts.Length - 1);
+        int textIndex = Mathf.FloorToInt(curve.Evaluate(loopedTime / duration) * texts.Length);
+        textIndex = Mathf.Clamp(textIndex, 0, texts.Length - 1);
 
-        label.text = texts[lindex];
+        label.text = texts[textIndex];
     }
 }

@@ -94,7 +94,7 @@ public class VisualShufflerAnimator : MonoBehaviour
 		Renderable renderable = travelInfo.Entity.GetComponent<Renderable>();
 		Vector3 source = levelSimulation.WorldPositionFromLocation(travelInfo.Source.Entity.GetComponent<BoardPosition>().Position);
 
-		Transform go = renderable.GameObject.transform;
+		Transform pieceTransform = renderable.GameObject.transform;
 
 		// While a collect-goal animation is playing, each piece is pinned to its old cell, with
 		// its z depth kept.
@@ -102,13 +102,13 @@ public class VisualShufflerAnimator : MonoBehaviour
 		{
 			// The piece may be destroyed while it waits or flies, so the transform is checked
 			// every frame.
-			if (go == null)
+			if (pieceTransform == null)
 				yield break;
 
-			Vector3 pos = go.position;
+			Vector3 pos = pieceTransform.position;
 			source = levelSimulation.WorldPositionFromLocation(travelInfo.Source.Entity.GetComponent<BoardPosition>().Position);
 			source.z = pos.z;
-			go.position = source;
+			pieceTransform.position = source;
 			yield return null;
 		}
 
@@ -116,7 +116,7 @@ public class VisualShufflerAnimator : MonoBehaviour
 
 		yield return FiberAnimation.Animate(flyDuration, flyCurve, delegate (float t)
 		{
-			if (go == null)
+			if (pieceTransform == null)
 				return;
 				
 			BoardPosition destPosition = travelInfo.Entity.GetComponent<BoardPosition>();
@@ -124,12 +124,12 @@ public class VisualShufflerAnimator : MonoBehaviour
 			// known destination is used.
 			if (destPosition != null)
 				dest = levelSimulation.WorldPositionFromLocation(destPosition.Position);
-			Vector3 position = go.position;
+			Vector3 position = pieceTransform.position;
 			// Unclamped interpolation lets the curve overshoot past the target.
 			Vector3 vector = FiberAnimation.LerpNoClamp(source, dest, t);
 			position.x = vector.x;
 			position.y = vector.y;
-			go.position = position;
+			pieceTransform.position = position;
 		}, false);
 
 		yield break;
